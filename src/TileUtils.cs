@@ -1,0 +1,4 @@
+/// <summary>
+/// Empty class.
+/// </summary>
+public class TileUtils {}
