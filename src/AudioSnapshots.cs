@@ -1,8 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Declares no members, so instances carry no data or behaviour.
+/// The music snapshot that is playing, named by its preset.
 /// </summary>
 public class AudioSnapshots
 {
+    public AudioSnapshots(MusicPreset name)
+    {
+        Name = name;
+    }
+
+    public MusicPreset Name { get; private set; }
 }

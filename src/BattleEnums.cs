@@ -36,11 +36,11 @@ public struct BuffStruct{
 
     public static BuffStruct operator -(BuffStruct b1, BuffStruct b2){
         return new BuffStruct{
-            attributes = (b1.attributes + b2.attributes),
-            critPercent = Mathf.Clamp(b1.critPercent + b2.critPercent, 0f, 1f),
-            attackPercent = Mathf.Clamp(b1.attackPercent + b2.attackPercent, 0f, 1f),
-            defendPercent = Mathf.Clamp(b1.defendPercent + b2.defendPercent, 0f, 1f),
-            movementRange = b1.movementRange + b2.movementRange
+            attributes = (b1.attributes - b2.attributes),
+            critPercent = Mathf.Clamp(b1.critPercent - b2.critPercent, 0f, 1f),
+            attackPercent = Mathf.Clamp(b1.attackPercent - b2.attackPercent, 0f, 1f),
+            defendPercent = Mathf.Clamp(b1.defendPercent - b2.defendPercent, 0f, 1f),
+            movementRange = b1.movementRange - b2.movementRange
         };
     }
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using HTTP.Examples;
 using HTTP;
 using HTTP.Server;
 using System.Collections.Generic;

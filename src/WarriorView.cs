@@ -43,9 +43,9 @@ public class WarriorView : MonoBehaviour, ITileView
         set
         {
             _warriorDirection = value;
-            // Left-facing fighters are drawn by mirroring the skeleton, so only Left and Right art
+            // West-facing fighters are drawn by mirroring the skeleton, so only east-facing art
             // is needed.
-            this.SkeletonAnimation.skeleton.FlipX = _warriorDirection == WarriorDirection.Left;
+            this.SkeletonAnimation.skeleton.FlipX = _warriorDirection == WarriorDirection.WEST;
         }
     }
 

@@ -1,0 +1,62 @@
+using System;
+using System.Collections;
+
+/// <summary>
+/// A window the WindowManager opens on the Canvas. It runs on unscaled time, so it animates while
+/// the game is paused; OnHidden is raised once Hide has finished, after Hide returns.
+/// </summary>
+public class UIWindow : TimeScaleIndependentUpdate
+{
+    private const float TRANSITION_TIME = 0.25f;
+
+    public event Action OnHidden;
+
+    public string WindowName { get; protected set; }
+
+    protected WindowManager WindowManager { get { return SystemModel.WindowManager; } }
+
+    protected override void Awake()
+    {
+        shouldPauseWithGame = false;
+        base.Awake();
+    }
+
+    public virtual void Show()
+    {
+        gameObject.SetActive(true);
+        StartCoroutine(AfterTransition(OnShowComplete));
+    }
+
+    public virtual void OnShowComplete()
+    {
+    }
+
+    public virtual void Hide()
+    {
+        StartCoroutine(AfterTransition(OnHideComplete));
+    }
+
+    public virtual void OnHideComplete()
+    {
+        if (OnHidden != null)
+        {
+            OnHidden();
+        }
+    }
+
+    private IEnumerator AfterTransition(Action onComplete)
+    {
+        yield return TimeScaleIndependentWaitForSeconds(TRANSITION_TIME);
+        onComplete();
+    }
+}
+
+/// <summary>
+/// A window prefab and the type it opens for.
+/// </summary>
+[Serializable]
+public struct WindowsStruct
+{
+    public WindowType WindowType;
+    public UIWindow Window;
+}

@@ -1,0 +1,6 @@
+// Stand-in for the BlendModes library: the blend mode an environment's overlays name. Nothing is
+// drawn here, so the mode is only carried as data.
+namespace BlendModes
+{
+    public enum BlendMode { Normal, Multiply, Screen, Overlay, SoftLight, HardLight, Darken, Lighten }
+}
