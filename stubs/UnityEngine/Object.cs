@@ -75,7 +75,6 @@ namespace UnityEngine
         internal bool activeSelf = true;
         internal bool keptAcrossLoads;
         internal bool isAsset;
-        internal bool awoken;
 
         public GameObject() : this("New Game Object") { }
 
