@@ -49,6 +49,10 @@ public class BootstrapLoadingProfile : ILoadingProfile
 
     public void OnLoadingScreenRemoved()
     {
+        // The map loaded here is set up once it shows, as MapLoadingProfile does on a return.
+        MetaMap map = GameObject.FindObjectOfType<MetaMap>();
+        if (map != null)
+            map.Init();
     }
 
     public string GetLoadingTargetId()

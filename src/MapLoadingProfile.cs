@@ -63,6 +63,7 @@ public class MapLoadingProfile : ILoadingProfile
 
     private void OnSceneLoaded()
     {
+        FireAnalyticEvents();
         _checkingTriggers = true;
         TriggerSystem.CheckTrigger(new object(), TriggerType.ON_RETURN_TO_MAP, OnLoadingScreenRemoved);
         _checkingTriggers = false;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's UI, events, event-system and serialization namespaces: Graphic, Text (which
-// reports each change of content to the host), Image, Button with its click event, layout groups,
+// Stand-in for Unity's UI, events, event-system and serialization namespaces: Graphic, Text, Image, Button with its click event, layout groups,
 // UnityEvent, the pointer and drag handler interfaces and PointerEventData.
 using System;
 using System.Collections.Generic;
@@ -54,21 +53,7 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        private string _text = "";
-
-        /// <summary>Host API: told of each change of a label's content.</summary>
-        public static event Action<Text> Changed;
-
-        public string text
-        {
-            get { return _text; }
-            set
-            {
-                if (_text == value) return;
-                _text = value;
-                Changed?.Invoke(this);
-            }
-        }
+        public string text { get; set; } = "";
     }
 
     public class Image : Graphic

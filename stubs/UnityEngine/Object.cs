@@ -59,6 +59,11 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keptAcrossLoads = true;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return GameObject.SceneObjects().SelectMany(go => go.components.OfType<T>()).ToArray();
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var go in GameObject.SceneObjects())
@@ -110,6 +115,14 @@ namespace UnityEngine
                 if (go.name == name && go.InScene && go.activeInHierarchy) return go;
             return null;
         }
+
+        /// <summary>Host API: the active scene objects with this name.</summary>
+        public static List<GameObject> SceneObjectsNamed(string name)
+        {
+            return all.Where(g => g.name == name && g.InScene && g.activeInHierarchy).ToList();
+        }
+
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -177,6 +190,7 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
         public T GetComponentInChildren<T>()

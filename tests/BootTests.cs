@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+    private class Recorder : IEventListener
+    {
+        public readonly List<IEvent> Events = new List<IEvent>();
+        public bool HandleEvent(IEvent evt) { Events.Add(evt); return true; }
+    }
+
+    [Fact]
+    public void BootLoadsTheDataAndLandsOnTheMap()
+    {
+        TestEnv.Boot();
+
+        Assert.Equal("MetaMap", Application.loadedLevelName);
+        Assert.Equal(GameState.META_MAP, GameModel.CurrenGameState);
+        Assert.Equal(3, GameModel.LevelDetails.Count);
+        Assert.Equal("Forest", GameModel.GetConversationModel("Tutorial1").BackgroundScene);
+        Assert.True(GameModel.Tutorials.ContainsKey("FirstBattle"));
+        Assert.Contains(NotificationManager.Scheduled, n => n.Message.StartsWith("Your party"));
+        Assert.Equal(100, GameModel.CurrencyModel.Gold);
+        Assert.False(GameObject.Find("Canvas").GetComponent<Canvas>().enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ANodeOpensOnceTheOneBeforeItIsCompleted()
+    {
+        TestEnv.Boot();
+        var nodes = Object.FindObjectsOfType<MapNode>();
+        Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(nodes, n => n.IsUnlocked));
+
+        TestEnv.Tap("Node2");
+        Assert.False(GameObject.Find("LevelDetailPopUp"));
+
+        Opencoding.CommandHandlerSystem.CommandHandlers.Execute("SetNodeCompleted node1");
+        Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(nodes, n => n.IsUnlocked));
+        Assert.Equal("Wolf Den (locked)", Assert.Single(GameObject.SceneObjectsNamed("Lock")).GetComponent<UnityEngine.UI.Text>().text);
+
+        Opencoding.CommandHandlerSystem.CommandHandlers.Execute("UnlockAllMapNodes");
+        Assert.True(nodes[2].IsUnlocked);
+    }
+
+    [Fact]
+    public void ThePopUpShowsTheLevelAndGoStartsItsBattle()
+    {
+        TestEnv.Boot();
+        var recorder = new Recorder();
+        SystemModel.EventManager.AddListener(typeof(StartBattleEvent).ToString(), recorder);
+
+        TestEnv.Tap("Node1");
+        Assert.Equal("Training Grounds", GameObject.Find("BattleName").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Waves: 1", GameObject.Find("WaveCount").GetComponent<UnityEngine.UI.Text>().text);
+
+        TestEnv.Tap("Go");
+        var start = Assert.IsType<StartBattleEvent>(Assert.Single(recorder.Events));
+        Assert.Equal(("0Tutorial", "node1"), (start.BattleId, start.NodeId));
+    }
+
+    [Fact]
+    public void ATestFileStartsItsConversationAndIsDeleted()
+    {
+        const string file = "Assets/Resources/Debug/Bootstrap.json";
+        TestEnv.Reset();
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "{\"mode\":\"conversation\",\"id\":\"Tutorial2\"}");
+        try
+        {
+            TestEnv.Boot(8);
+            Assert.False(File.Exists(file));
+            Assert.Equal("Well fought. The forest lies ahead.", GameObject.Find("Line").GetComponent<UnityEngine.UI.Text>().text);
+            TestEnv.Tap("Next");
+            TestEnv.Tap("Next");
+            Assert.False(GameObject.Find("ConversationView"));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+}
