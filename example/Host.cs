@@ -51,6 +51,7 @@ public static class Host
             long before = output.Count;
             Engine.Step();
             PrintTexts();
+            PrintHighlights();
             quiet = output.Count != before ? 0 : quiet + Engine.FrameTime;
             total += Engine.FrameTime;
         }
@@ -64,13 +65,28 @@ public static class Host
         {
             if (shown.TryGetValue(text, out var last) && last == text.text) continue;
             shown[text] = text.text;
-            Console.WriteLine(string.Format("[{0}] {1}", Path(text), text.text));
+            // A label that grew by lines (a log) shows only its new lines.
+            string content = last != null && text.text.StartsWith(last + "\n") ? text.text.Substring(last.Length + 1) : text.text;
+            foreach (var line in content.Split('\n'))
+                Console.WriteLine(string.Format("[{0}] {1}", Path(text), line));
         }
         foreach (var text in shown.Keys.Where(t => !visible.Contains(t)).ToList())
         {
             if (text != null) Console.WriteLine(string.Format("[{0}] (gone)", Path(text)));
             shown.Remove(text);
         }
+    }
+
+    private static string highlights = "";
+
+    /// <summary>The board's highlights, by kind, when they change.</summary>
+    private static void PrintHighlights()
+    {
+        var now = string.Join("; ", UnityEngine.Object.FindObjectsOfType<HighlightTileView>().Where(h => h.gameObject.activeInHierarchy)
+            .GroupBy(h => h.TileType).Select(g => g.Key + " " + string.Join(" ", g.Select(h => h.name))));
+        if (now == highlights) return;
+        highlights = now;
+        Console.WriteLine("Highlights: " + (now == "" ? "none" : now));
     }
 
     private static string Path(Text text)

@@ -1,12 +1,56 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The battle's interface: the buff bar, the status bars and the floating texts.
+/// The battle's interface on the Canvas: turn banner, timer, moves left, battle log, the warriors'
+/// status bars, floating damage texts and the buff bar.
 /// </summary>
 public class BattleUIView : MonoBehaviour
 {
+    private const float TEXT_RISE = 60f;
+    private const float TEXT_SPEED = 4f;
+
+    [SerializeField] private TimerView timerView;
+    [SerializeField] private Text battleLogText;
+    [SerializeField] private Text movesText;
+    [SerializeField] private Text buffDescriptionText;
+    [SerializeField] private WarriorStatusBar statusBarPrefab;
+    [SerializeField] private TurnStatusGroup turnStatusPrefab;
+    [SerializeField] private Text damageTextPrefab;
+
+    private readonly Dictionary<WarriorView, WarriorStatusBar> _statusBars = new Dictionary<WarriorView, WarriorStatusBar>();
+    private readonly List<BattleTweenAnim> _textAnimations = new List<BattleTweenAnim>();
+
+    public TimerView Timer { get { return timerView; } }
+
+    public void Init(float turnTime)
+    {
+        timerView.Init(turnTime);
+        foreach (WarriorView player in BattleModel.Players)
+            AddStatusBar(player, true);
+        foreach (WarriorView enemy in BattleModel.Enemies)
+            AddStatusBar(enemy, false);
+    }
+
+    public void ShowTurn(string turn, Action onComplete)
+    {
+        TurnStatusGroup group = Instantiate(turnStatusPrefab);
+        group.transform.SetParent(transform, false);
+        group.AnimateIn(turn, onComplete);
+    }
+
+    public void ShowMovesRemaining(int moves)
+    {
+        movesText.text = string.Format(LocalizationManager.GetText("battle_text_moves"), moves);
+    }
+
+    public void Log(string line)
+    {
+        battleLogText.text = battleLogText.text == string.Empty ? line : battleLogText.text + "\n" + line;
+    }
+
     public void GenerateBuff(Vector3 position, Action onComplete, string buffName)
     {
     }
@@ -15,15 +59,69 @@ public class BattleUIView : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Shows the status bars of the warriors given, or hides them all.
+    /// </summary>
     public void ToggleStatusIndicators(bool show, List<WarriorView> warriors)
     {
+        if (!show)
+        {
+            foreach (WarriorStatusBar bar in _statusBars.Values)
+                bar.Hide();
+            return;
+        }
+        foreach (WarriorView warrior in warriors)
+        {
+            if (_statusBars.TryGetValue(warrior, out WarriorStatusBar bar))
+            {
+                bar.UpdateBarPosition();
+                bar.Show();
+            }
+        }
     }
 
     public void ShowBuffDescription(string description)
     {
+        buffDescriptionText.text = description;
     }
 
+    /// <summary>
+    /// Floats the text up from the warrior and moves its health bar by the amount.
+    /// </summary>
     public void AnimateDamageText(TextAnimationParams textParams, Action onComplete)
     {
+        if (_statusBars.TryGetValue(textParams.Warrior, out WarriorStatusBar bar) && int.TryParse(textParams.Text, out int amount))
+        {
+            bar.UpdateBarPosition();
+            bar.AnimateBarHealth(textParams.TextType == TextAnimType.Restored ? -amount : amount);
+        }
+        Text text = Instantiate(damageTextPrefab);
+        text.transform.SetParent(transform, false);
+        text.text = textParams.Text;
+        Vector3 start = textParams.Warrior.transform.position;
+        text.transform.localPosition = start;
+        BattleTweenAnim animation = null;
+        animation = new BattleTweenAnim(text.gameObject, start + new Vector3(0, TEXT_RISE, 0), TEXT_SPEED, delegate
+        {
+            _textAnimations.Remove(animation);
+            Destroy(text.gameObject);
+            onComplete();
+        });
+        _textAnimations.Add(animation);
+    }
+
+    private void AddStatusBar(WarriorView warrior, bool isPlayer)
+    {
+        WarriorStatusBar bar = Instantiate(statusBarPrefab);
+        bar.transform.SetParent(transform, false);
+        bar.name = warrior.name + "Status";
+        bar.Init(isPlayer, warrior);
+        _statusBars[warrior] = bar;
+    }
+
+    private void Update()
+    {
+        foreach (BattleTweenAnim animation in _textAnimations.ToArray())
+            animation.Update();
     }
 }

@@ -54,3 +54,22 @@ public class DeathAnimationParams : ICombatAnimationParams
     public WarriorView Warrior { get; private set; }
     public string AnimationName { get; private set; }
 }
+
+/// <summary>
+/// A warrior running along a path, tile by tile; a trap at the end plays when it arrives.
+/// </summary>
+public class MoveAnimationParams : ICombatAnimationParams
+{
+    public MoveAnimationParams(WarriorView warrior, System.Collections.Generic.List<UnityEngine.Vector3> positions, float stepTime, TrapTileView trap)
+    {
+        Warrior = warrior;
+        Positions = positions;
+        StepTime = stepTime;
+        Trap = trap;
+    }
+
+    public WarriorView Warrior { get; private set; }
+    public System.Collections.Generic.List<UnityEngine.Vector3> Positions { get; private set; }
+    public float StepTime { get; private set; }
+    public TrapTileView Trap { get; private set; }
+}

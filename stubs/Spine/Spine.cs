@@ -117,10 +117,21 @@ public class SkeletonDataAsset : UnityEngine.Object
 public class SkeletonAnimation : MonoBehaviour
 {
     public SkeletonDataAsset skeletonDataAsset;
+    public string AnimationName;
+    public bool loop;
     [NonSerialized] private Spine.AnimationState _state;
     [NonSerialized] private Spine.Skeleton _skeleton;
 
-    public Spine.AnimationState state { get { return _state ?? (_state = new Spine.AnimationState(skeletonDataAsset.GetSkeletonData(true))); } }
+    public Spine.AnimationState state
+    {
+        get
+        {
+            if (_state != null) return _state;
+            _state = new Spine.AnimationState(skeletonDataAsset.GetSkeletonData(true));
+            if (!string.IsNullOrEmpty(AnimationName)) _state.SetAnimation(0, AnimationName, loop);
+            return _state;
+        }
+    }
     public Spine.Skeleton skeleton { get { return _skeleton ?? (_skeleton = new Spine.Skeleton()); } }
 
     private void Update() { state.Update(Time.deltaTime); }

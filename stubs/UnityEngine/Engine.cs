@@ -15,7 +15,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<AsyncOperation> pendingLoads = new List<AsyncOperation>();
-        internal static readonly List<Action> nextFrame = new List<Action>();
+        internal static readonly List<(float due, Action action)> nextFrame = new List<(float, Action)>();
 
         /// <summary>Called once a frame after the scripts' Update, for libraries that animate.</summary>
         public static event Action OnFrame;
@@ -29,7 +29,8 @@ namespace UnityEngine
             Debug.LogError(e.GetType().Name + ": " + e.Message);
         }
 
-        internal static void Later(Action action) { nextFrame.Add(action); }
+        /// <summary>Runs the action on a later frame, once the delay (in scaled seconds) has passed.</summary>
+        internal static void Later(Action action, float delay = 0) { nextFrame.Add((Time.time + delay, action)); }
 
         public static void Step()
         {
@@ -69,11 +70,11 @@ namespace UnityEngine
             try { OnFrame?.Invoke(); }
             catch (Exception e) { Report(e); }
 
-            var actions = nextFrame.ToArray();
-            nextFrame.Clear();
-            foreach (var a in actions)
+            foreach (var due in nextFrame.ToArray())
             {
-                try { a(); }
+                if (due.due > Time.time) continue;
+                nextFrame.Remove(due);
+                try { due.action(); }
                 catch (Exception e) { Report(e); }
             }
         }

@@ -299,7 +299,7 @@ namespace UnityEngine
         {
             if (c.awake) return;
             c.awake = true;
-            if (!(c is MonoBehaviour)) return;
+            if (!(c is Behaviour)) return;
             Send(c, "Awake", null);
             if (((Behaviour)c).enabled && !c.destroyed) Send(c, "OnEnable", null);
         }
@@ -311,7 +311,7 @@ namespace UnityEngine
                     foreach (var c in t.gameObject.components.ToArray())
                     {
                         if (!c.awake) Wake(c);
-                        else if (c is MonoBehaviour b && b.enabled) Send(c, "OnEnable", null);
+                        else if (c is Behaviour b && b.enabled) Send(c, "OnEnable", null);
                     }
         }
     }

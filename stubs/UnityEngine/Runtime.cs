@@ -149,13 +149,13 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        private readonly Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+        private readonly Dictionary<string, (string message, float length)> clipEvents = new Dictionary<string, (string, float)>();
 
         /// <summary>
         /// Host API: when the bool or trigger named turns true (or, for "", when the object
-        /// appears), the clip's event sends the message to this object on the next frame.
+        /// appears), the clip plays for its length and its event then sends the message to this object.
         /// </summary>
-        public void AddClipEvent(string parameter, string message) { clipEvents[parameter] = message; }
+        public void AddClipEvent(string parameter, string message, float length = 0) { clipEvents[parameter] = (message, length); }
 
         private void OnEnable() { Fire(""); }
 
@@ -176,8 +176,8 @@ namespace UnityEngine
 
         private void Fire(string parameter)
         {
-            if (clipEvents.TryGetValue(parameter, out var message))
-                Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(message); });
+            if (clipEvents.TryGetValue(parameter, out var clip))
+                Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(clip.message); }, clip.length);
         }
     }
 
