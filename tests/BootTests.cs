@@ -23,7 +23,7 @@ public class BootTests
         Assert.True(GameModel.Tutorials.ContainsKey("FirstBattle"));
         Assert.Contains(NotificationManager.Scheduled, n => n.Message.StartsWith("Your party"));
         Assert.Equal(100, GameModel.CurrencyModel.Gold);
-        Assert.False(GameObject.Find("Canvas").GetComponent<Canvas>().enabled);
+        Assert.False(GameObject.Find("LoadingScreen").GetComponent<Canvas>().enabled);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -34,14 +34,14 @@ public class BootTests
         var nodes = Object.FindObjectsOfType<MapNode>();
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(nodes, n => n.IsUnlocked));
 
-        TestEnv.Tap("Node2");
+        TestEnv.Do("tap Node2");
         Assert.False(GameObject.Find("LevelDetailPopUp"));
 
-        Opencoding.CommandHandlerSystem.CommandHandlers.Execute("SetNodeCompleted node1");
+        TestEnv.Do("SetNodeCompleted node1");
         Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(nodes, n => n.IsUnlocked));
         Assert.Equal("Wolf Den (locked)", Assert.Single(GameObject.SceneObjectsNamed("Lock")).GetComponent<UnityEngine.UI.Text>().text);
 
-        Opencoding.CommandHandlerSystem.CommandHandlers.Execute("UnlockAllMapNodes");
+        TestEnv.Do("UnlockAllMapNodes");
         Assert.True(nodes[2].IsUnlocked);
     }
 
@@ -52,11 +52,11 @@ public class BootTests
         var recorder = new Recorder();
         SystemModel.EventManager.AddListener(typeof(StartBattleEvent).ToString(), recorder);
 
-        TestEnv.Tap("Node1");
+        TestEnv.Do("tap Node1");
         Assert.Equal("Training Grounds", GameObject.Find("BattleName").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Waves: 1", GameObject.Find("WaveCount").GetComponent<UnityEngine.UI.Text>().text);
 
-        TestEnv.Tap("Go");
+        TestEnv.Do("tap Go");
         var start = Assert.IsType<StartBattleEvent>(Assert.Single(recorder.Events));
         Assert.Equal(("0Tutorial", "node1"), (start.BattleId, start.NodeId));
     }
@@ -70,11 +70,11 @@ public class BootTests
         File.WriteAllText(file, "{\"mode\":\"conversation\",\"id\":\"Tutorial2\"}");
         try
         {
-            TestEnv.Boot(8);
+            TestEnv.Boot();
             Assert.False(File.Exists(file));
             Assert.Equal("Well fought. The forest lies ahead.", GameObject.Find("Line").GetComponent<UnityEngine.UI.Text>().text);
-            TestEnv.Tap("Next");
-            TestEnv.Tap("Next");
+            TestEnv.Do("tap Next");
+            TestEnv.Do("tap Next");
             Assert.False(GameObject.Find("ConversationView"));
         }
         finally

@@ -19,6 +19,7 @@ public static class TestEnv
         Engine.Reset();
         Directory.SetCurrentDirectory(Root);
         SystemModel.EventManager = new EventManager();
+        BattleModel.BattleResources = new BattleResources();
         GameModel.Tutorials.Clear();
         // The UI sounds are kept in a static map that a second boot scene would fill again.
         var uiSounds = typeof(UserInterfaceSFX).GetField("_userIntefaceSfxDictionary", BindingFlags.NonPublic | BindingFlags.Static);
@@ -29,23 +30,31 @@ public static class TestEnv
         PersistanceSystem.LoadGameModel();
     }
 
-    /// <summary>Starts the game from the host's boot scene and runs it for a while.</summary>
-    public static void Boot(float seconds = 6)
+    /// <summary>Starts the game through the host, which runs it until it settles.</summary>
+    public static void Boot()
     {
         Reset();
-        Scenes.Register();
-        Application.LoadLevel("Boot");
-        Engine.RunSeconds(seconds);
+        Host.Start();
     }
 
-    /// <summary>Presses a button or taps an object, as the host's tap does.</summary>
-    public static void Tap(string name)
+    /// <summary>A line of host input: tap, drag, wait or a console command.</summary>
+    public static void Do(params string[] lines)
     {
-        var go = GameObject.Find(name);
-        var button = go.GetComponent<UnityEngine.UI.Button>();
-        if (button != null) button.Press();
-        else go.SendMessage("OnMouseDown");
-        Engine.RunSeconds(1);
+        foreach (var line in lines) Host.Run(line);
+    }
+
+    /// <summary>Boots, then starts a battle as the map's Go does.</summary>
+    public static BattleEngine StartBattle(string battleId, string nodeId = "node2")
+    {
+        Boot();
+        return EnterBattle(battleId, nodeId);
+    }
+
+    public static BattleEngine EnterBattle(string battleId, string nodeId = "node2")
+    {
+        SystemModel.EventManager.TriggerEvent(new StartBattleEvent(battleId, nodeId, "start", true));
+        Host.Settle();
+        return UnityEngine.Object.FindObjectOfType<BattleEngine>();
     }
 
     private static string FindRoot()

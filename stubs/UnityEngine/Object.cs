@@ -77,7 +77,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true;
+        internal bool selfActive = true;
         internal bool keptAcrossLoads;
         internal bool isAsset;
 
@@ -102,8 +102,8 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool active { get { return activeSelf; } }
+        public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeSelf { get { return selfActive; } }
         public string tag { get; set; }
         internal bool InScene { get { return !destroyed && !transform.root.gameObject.isAsset; } }
 
@@ -154,7 +154,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             bool was = activeInHierarchy;
-            activeSelf = value;
+            selfActive = value;
             if (!was && activeInHierarchy && InScene) Messages.Activate(this);
         }
 
