@@ -51,7 +51,7 @@ public static class Host
             long before = output.Count;
             Engine.Step();
             PrintTexts();
-            PrintHighlights();
+            PrintBoard();
             quiet = output.Count != before ? 0 : quiet + Engine.FrameTime;
             total += Engine.FrameTime;
         }
@@ -77,16 +77,18 @@ public static class Host
         }
     }
 
-    private static string highlights = "";
+    private static string highlights = "", buffs = "";
 
-    /// <summary>The board's highlights, by kind, when they change.</summary>
-    private static void PrintHighlights()
+    /// <summary>The board's highlights, by kind, and the buff bar, when they change.</summary>
+    private static void PrintBoard()
     {
         var now = string.Join("; ", UnityEngine.Object.FindObjectsOfType<HighlightTileView>().Where(h => h.gameObject.activeInHierarchy)
             .GroupBy(h => h.TileType).Select(g => g.Key + " " + string.Join(" ", g.Select(h => h.name))));
-        if (now == highlights) return;
+        if (now != highlights) Console.WriteLine("Highlights: " + (now == "" ? "none" : now));
         highlights = now;
-        Console.WriteLine("Highlights: " + (now == "" ? "none" : now));
+        now = string.Join(" ", UnityEngine.Object.FindObjectsOfType<DraggableBuff>().Select(b => b.name));
+        if (now != buffs) Console.WriteLine("Buffs: " + (now == "" ? "none" : now));
+        buffs = now;
     }
 
     private static string Path(Text text)

@@ -29,6 +29,7 @@ public class BattleEngine : MonoBehaviour, IEventListener
     private bool _setUp;
     private bool _playerTurn;
     private bool _turnActive;
+    private bool _battleOver;
 
     public bool IsPlayerTurn { get { return _playerTurn && _turnActive; } }
 
@@ -48,7 +49,7 @@ public class BattleEngine : MonoBehaviour, IEventListener
         _enemyController = new EnemyController(gridView);
         _animationController = new CombatAnimationController(this, _battleUIView, OnAnimationsComplete);
         _combatController = new CombatController(_battleUIView, _animationController);
-        _statusEffectController = new StatusEffectController(_battleUIView);
+        _statusEffectController = new StatusEffectController(_battleUIView, _animationController);
         BuffDragHandler.Init(_battleUIView, gridView, _animationController, _statusEffectController, battleSfx);
         foreach (SpineMecanimEventHandler handler in gridView.GetComponentsInChildren<SpineMecanimEventHandler>())
             handler.SetBattleSFX(battleSfx);
@@ -147,7 +148,6 @@ public class BattleEngine : MonoBehaviour, IEventListener
         _battleUIView.ShowTurn(LocalizationManager.GetText(turnKey), delegate
         {
             _turnActive = true;
-            _statusEffectController.ProcessTurn(playerTurn ? BattleModel.Players : BattleModel.Enemies);
             if (playerTurn)
                 BeginPlayerTurn();
             else
@@ -160,7 +160,7 @@ public class BattleEngine : MonoBehaviour, IEventListener
         BattleModel.PlayerMovesRemaining = 0;
         foreach (WarriorView player in BattleModel.Players)
         {
-            if (player.Stats.Health > 0)
+            if (player.Stats.Health > 0 && !player.Stats.ActionsDisabled)
                 BattleModel.PlayerMovesRemaining++;
         }
         _battleUIView.ShowMovesRemaining(BattleModel.PlayerMovesRemaining);
@@ -190,7 +190,9 @@ public class BattleEngine : MonoBehaviour, IEventListener
     {
         _battleUIView.Timer.StopTimer();
         DeselectWarrior();
-        StartTurn(false);
+        _statusEffectController.ProcessTurn(BattleModel.Players);
+        if (!CheckBattleEnd())
+            StartTurn(false);
     }
 
     private void SelectWarrior(WarriorView warrior)
@@ -237,16 +239,79 @@ public class BattleEngine : MonoBehaviour, IEventListener
     }
 
     /// <summary>
-    /// After an action's animations: the turn passes when the player has no moves left, and the
-    /// enemies' turn always hands back to the player.
+    /// After an action's animations: the wave or the battle may be over; otherwise the turn passes
+    /// when the player has no moves left, and the enemies' turn always hands back to the player.
     /// </summary>
     private void OnAnimationsComplete(bool endsAction)
     {
-        if (!endsAction || !_turnActive)
+        if (CheckBattleEnd() || !endsAction || !_turnActive)
             return;
         if (_playerTurn && BattleModel.PlayerMovesRemaining == 0)
+        {
             EndPlayerTurn();
+        }
         else if (!_playerTurn)
-            StartTurn(true);
+        {
+            _statusEffectController.ProcessTurn(BattleModel.Enemies);
+            if (!CheckBattleEnd())
+                StartTurn(true);
+        }
+    }
+
+    /// <summary>
+    /// All enemies down ends the wave; all the party down loses the battle.
+    /// </summary>
+    private bool CheckBattleEnd()
+    {
+        if (_battleOver)
+            return true;
+        bool enemiesLeft = BattleModel.Enemies.Exists(enemy => enemy.Stats.Health > 0);
+        bool playersLeft = BattleModel.Players.Exists(player => player.Stats.Health > 0);
+        if (enemiesLeft && playersLeft)
+            return false;
+        _battleOver = true;
+        _turnActive = false;
+        _battleUIView.Timer.StopTimer();
+        DeselectWarrior();
+        if (!enemiesLeft)
+        {
+            EndWave();
+        }
+        else
+        {
+            BattleModel.GoldToRevive = BattleUtils.CalculateGoldToRevive();
+            SystemModel.WindowManager.OpenWindow(WindowType.BATTLE_LOST);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The end of a wave: its ON_WAVE_END triggers for the next wave number, then the next wave,
+    /// or, after the last, the battle won. The console's SkipWave runs it too.
+    /// </summary>
+    public static void EndWave()
+    {
+        WaveTrigger trigger = new WaveTrigger();
+        trigger.battleId = BattleModel.BattleId;
+        trigger.wave = BattleModel.CurrentWave + 1;
+        // This runs after the wave-end triggers for the next wave number have been checked, as if
+        // the current wave had been cleared.
+        System.Action action = delegate
+        {
+            BattleModel.IncrementWave();
+            // Once the incremented wave equals TotalWaves, the battle is won and the node is
+            // completed. Otherwise the loading screen is given the following wave number.
+            if (BattleModel.CurrentWave == BattleModel.TotalWaves)
+            {
+                BattleUtils.CalculateTotalWarriorExperience();
+                SystemModel.WindowManager.OpenWindow(WindowType.BATTLE_WON);
+                GameModel.SetNodeCompleted(BattleModel.NodeId);
+            }
+            else
+            {
+                SystemModel.LoadingScreen.Load(new WaveLoadingProfile(BattleModel.CurrentWave + 1, false), true);
+            }
+        };
+        TriggerSystem.CheckTrigger(trigger, TriggerType.ON_WAVE_END, action);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 
 /// <summary>
 /// The battle's interface on the Canvas: turn banner, timer, moves left, battle log, the warriors'
@@ -11,6 +12,8 @@ public class BattleUIView : MonoBehaviour
 {
     private const float TEXT_RISE = 60f;
     private const float TEXT_SPEED = 4f;
+    private const float BUFF_SPACING = 120f;
+    private const float BUFF_MOVE_TIME = 0.3f;
 
     [SerializeField] private TimerView timerView;
     [SerializeField] private Text battleLogText;
@@ -19,6 +22,7 @@ public class BattleUIView : MonoBehaviour
     [SerializeField] private WarriorStatusBar statusBarPrefab;
     [SerializeField] private TurnStatusGroup turnStatusPrefab;
     [SerializeField] private Text damageTextPrefab;
+    [SerializeField] private Transform buffBar;
 
     private readonly Dictionary<WarriorView, WarriorStatusBar> _statusBars = new Dictionary<WarriorView, WarriorStatusBar>();
     private readonly List<BattleTweenAnim> _textAnimations = new List<BattleTweenAnim>();
@@ -32,6 +36,14 @@ public class BattleUIView : MonoBehaviour
             AddStatusBar(player, true);
         foreach (WarriorView enemy in BattleModel.Enemies)
             AddStatusBar(enemy, false);
+
+        // The battle's first wave gets the unlocked buffs; later waves get back what is left.
+        BattleBuffs buffs = BattleModel.BattleBuffs;
+        List<string> names = buffs.BuffNames ?? GameModel.UnlockedBuffs;
+        buffs.BuffNames = new List<string>();
+        buffs.BuffInstances.Clear();
+        foreach (string buffName in new List<string>(names))
+            GenerateBuff(BuffSlot(buffs.BuffInstances.Count), delegate { }, buffName);
     }
 
     public void ShowTurn(string turn, Action onComplete)
@@ -51,12 +63,48 @@ public class BattleUIView : MonoBehaviour
         battleLogText.text = battleLogText.text == string.Empty ? line : battleLogText.text + "\n" + line;
     }
 
+    /// <summary>
+    /// Makes the buff named (its prefab under Prefabs/Buffs) at the position and sends it to the
+    /// end of the buff bar.
+    /// </summary>
     public void GenerateBuff(Vector3 position, Action onComplete, string buffName)
     {
+        GameObject prefab = Resources.Load("Prefabs/Buffs/" + buffName, typeof(GameObject)) as GameObject;
+        if (prefab == null)
+        {
+            Debug.LogWarning("No buff prefab named " + buffName);
+            return;
+        }
+        DraggableBuff buff = Instantiate(prefab).GetComponent<DraggableBuff>();
+        buff.name = prefab.name;
+        buff.transform.SetParent(buffBar, false);
+        buff.transform.position = position;
+        BattleModel.BattleBuffs.BuffInstances.Add(buff);
+        BattleModel.BattleBuffs.BuffNames.Add(prefab.name);
+        buff.transform.DOMove(BuffSlot(BattleModel.BattleBuffs.BuffInstances.Count - 1), BUFF_MOVE_TIME).OnComplete(delegate { onComplete(); });
     }
 
+    /// <summary>
+    /// Takes a used buff off the bar and closes the gap.
+    /// </summary>
     public void RemoveAndRepositionBuffs(GameObject buff, Vector3 startPosition)
     {
+        List<DraggableBuff> instances = BattleModel.BattleBuffs.BuffInstances;
+        int index = instances.FindIndex(instance => instance.gameObject == buff);
+        if (index >= 0)
+        {
+            instances.RemoveAt(index);
+            BattleModel.BattleBuffs.BuffNames.RemoveAt(index);
+        }
+        SystemModel.EventManager.TriggerEvent(new TutorialProgressEvent(TutorialProgressType.USE_BUFF, buff.name));
+        Destroy(buff);
+        for (int i = 0; i < instances.Count; i++)
+            instances[i].transform.DOMove(BuffSlot(i), BUFF_MOVE_TIME);
+    }
+
+    private Vector3 BuffSlot(int index)
+    {
+        return buffBar.position + new Vector3(index * BUFF_SPACING, 0, 0);
     }
 
     /// <summary>

@@ -205,28 +205,7 @@ internal class Cheats
     [CommandHandler]
     static void SkipWave()
     {
-        WaveTrigger trigger = new WaveTrigger();
-        trigger.battleId = BattleModel.BattleId;
-        trigger.wave = BattleModel.CurrentWave + 1;
-        // This runs after the wave-end triggers for the next wave number have been checked, as if
-        // the current wave had been cleared.
-        System.Action action = delegate
-        {
-            BattleModel.IncrementWave();
-            // Once the incremented wave equals TotalWaves, the battle is won and the node is
-            // completed. Otherwise the loading screen is given the following wave number.
-            if (BattleModel.CurrentWave == BattleModel.TotalWaves)
-            {
-                BattleUtils.CalculateTotalWarriorExperience();
-                SystemModel.WindowManager.OpenWindow(WindowType.BATTLE_WON);
-                GameModel.SetNodeCompleted(BattleModel.NodeId);
-            }
-            else
-            {
-                SystemModel.LoadingScreen.Load(new WaveLoadingProfile(BattleModel.CurrentWave + 1, false), true);
-            }
-        };
-        TriggerSystem.CheckTrigger(trigger, TriggerType.ON_WAVE_END, action);
+        BattleEngine.EndWave();
     }
 
     [CommandHandler]

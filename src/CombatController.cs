@@ -128,6 +128,22 @@ public class CombatController
         BattleModel.GridController.GetMatrixByType(MatrixType.BREAKABLE_MATRIX)[pos.y][pos.x] = null;
         BattleModel.GridController.SetTileAsWalkable(pos, true);
         BattleUtils.LogBattleEvent(string.Format("{0} breaks", breakable.name));
+        DropBuffs(BattleModel.GetCurrentWaveData().destructableDrops, breakable.transform.position);
+    }
+
+    /// <summary>
+    /// Each unlocked buff of the drop list appears by its chance.
+    /// </summary>
+    private void DropBuffs(List<BattleItemDropData> drops, Vector3 position)
+    {
+        foreach (BattleItemDropData drop in drops)
+        {
+            if (GameModel.UnlockedBuffs.Contains(drop.dropName.ToLower()) && Random.value < drop.dropChance)
+            {
+                BattleUtils.LogBattleEvent(string.Format("Dropped {0}", drop.dropName));
+                _battleUIView.GenerateBuff(position, delegate { }, drop.dropName);
+            }
+        }
     }
 
     /// <summary>
@@ -153,6 +169,9 @@ public class CombatController
         BattleModel.GoldEarned += gold;
         GameModel.CurrencyModel.IncrementGold(gold, "kill");
         BattleUtils.LogBattleEvent(string.Format("+{0} gold", gold));
+        EnemyBattleData enemy = BattleModel.EnemyTypes.Find(type => type.enemyName == defeated.Stats.WarriorName);
+        if (enemy.itemDropData != null)
+            DropBuffs(enemy.itemDropData, defeated.transform.position);
     }
 
     private bool Strike(WarriorView attacker, WarriorView target, int damage)

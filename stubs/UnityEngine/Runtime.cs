@@ -149,13 +149,13 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        private readonly Dictionary<string, (string message, float length)> clipEvents = new Dictionary<string, (string, float)>();
+        private readonly List<(string parameter, string message, float time)> clipEvents = new List<(string, string, float)>();
 
         /// <summary>
         /// Host API: when the bool or trigger named turns true (or, for "", when the object
-        /// appears), the clip plays for its length and its event then sends the message to this object.
+        /// appears), the clip plays and, at the time given, its event sends the message to this object.
         /// </summary>
-        public void AddClipEvent(string parameter, string message, float length = 0) { clipEvents[parameter] = (message, length); }
+        public void AddClipEvent(string parameter, string message, float time = 0) { clipEvents.Add((parameter, message, time)); }
 
         private void OnEnable() { Fire(""); }
 
@@ -176,8 +176,9 @@ namespace UnityEngine
 
         private void Fire(string parameter)
         {
-            if (clipEvents.TryGetValue(parameter, out var clip))
-                Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(clip.message); }, clip.length);
+            foreach (var clip in clipEvents)
+                if (clip.parameter == parameter)
+                    Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(clip.message); }, clip.time);
         }
     }
 

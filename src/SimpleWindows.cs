@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The settings window: its title and a close button.
+/// </summary>
+public class SettingsWindow : UIWindow
+{
+    [SerializeField] private Button closeButton;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        WindowName = WindowType.SETTINGS.ToString();
+        closeButton.onClick.AddListener(delegate { WindowManager.CloseCurrentWindow(null); });
+    }
+}
+
+/// <summary>
+/// The party status window: a card for each active party member, and a close button.
+/// </summary>
+public class PartyStatusWindow : UIWindow
+{
+    [SerializeField] private WarriorCard warriorCardPrefab;
+    [SerializeField] private Transform cardsContainer;
+    [SerializeField] private Button closeButton;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        WindowName = WindowType.PARTY_STATUS.ToString();
+        foreach (PartyMember member in GameModel.PartyModel.ActivePartyMembers)
+        {
+            WarriorCard card = Instantiate(warriorCardPrefab);
+            card.transform.SetParent(cardsContainer, false);
+            card.name = member.name + "Card";
+            card.Setup(member);
+        }
+        closeButton.onClick.AddListener(delegate { WindowManager.CloseCurrentWindow(null); });
+    }
+}
