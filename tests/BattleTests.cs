@@ -66,6 +66,7 @@ public class BattleTests
         TestEnv.Do("SkipConversation");
         var knight = Warrior("Knight");
         var goblin = Warrior("Goblin-3x2");
+        var archer = Warrior("Archer");
         TestEnv.Do("drag Knight 2x2", "tap Knight");
         Assert.Equal(new[] { "3x2" }, Highlights(TileTypeEnum.TargetHighlight));
 
@@ -81,7 +82,7 @@ public class BattleTests
         Assert.Equal(0, goblin.Stats.Health);
         Assert.Null(Cell(MatrixType.WARRIOR_MATRIX, 3, 2));
         Assert.False(goblin.gameObject.activeSelf);
-        Assert.Equal(1, Warrior("Archer").Stats.Kills);
+        Assert.Equal(1, archer.Stats.Kills);
         Assert.Equal(gold + 3, GameModel.CurrencyModel.Gold);
         Assert.Equal(3, BattleModel.GoldEarned);
     }
