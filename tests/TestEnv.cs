@@ -16,6 +16,16 @@ public static class TestEnv
 
     public static void Reset()
     {
+        Restart();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+        PersistanceSystem.DeleteAllData();
+        new StatFactorsParser().ParseConfig(Resources.Load<TextAsset>("StatFactors").text);
+        PersistanceSystem.LoadGameModel();
+    }
+
+    /// <summary>Clears what a new run of the program would not have, but keeps the save.</summary>
+    public static void Restart()
+    {
         Engine.Reset();
         Directory.SetCurrentDirectory(Root);
         SystemModel.EventManager = new EventManager();
@@ -24,10 +34,6 @@ public static class TestEnv
         // The UI sounds are kept in a static map that a second boot scene would fill again.
         var uiSounds = typeof(UserInterfaceSFX).GetField("_userIntefaceSfxDictionary", BindingFlags.NonPublic | BindingFlags.Static);
         ((IDictionary)uiSounds.GetValue(null)).Clear();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
-        PersistanceSystem.DeleteAllData();
-        new StatFactorsParser().ParseConfig(Resources.Load<TextAsset>("StatFactors").text);
-        PersistanceSystem.LoadGameModel();
     }
 
     /// <summary>Starts the game through the host, which runs it until it settles.</summary>
