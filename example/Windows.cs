@@ -39,14 +39,14 @@ public static class Windows
     {
         var window = GameObject.CreateAsset("SettingsWindow");
         LocalLabel("Title", window, "ui-settings");
-        return Add<SettingsWindow>(window, "closeButton", Button("Close", window, "ui-continue"));
+        return Add<SettingsWindow>(window, "closeButton", Button("Close", window, "ui-close"));
     }
 
     private static UIWindow PartyStatus()
     {
         var window = GameObject.CreateAsset("PartyStatusWindow");
         LocalLabel("Title", window, "ui-party");
-        return Add<PartyStatusWindow>(window, "warriorCardPrefab", Card(), "cardsContainer", Child("Cards", window).transform, "closeButton", Button("Close", window, "ui-continue"));
+        return Add<PartyStatusWindow>(window, "warriorCardPrefab", Card(), "cardsContainer", Child("Cards", window).transform, "closeButton", Button("Close", window, "ui-close"));
     }
 
     private static UIWindow RateApp()
@@ -100,7 +100,9 @@ public static class Windows
         var blast = GameObject.CreateAsset("BombBlast");
         blast.AddComponent<DamageableBuff>();
         blast.AddComponent<SpineMecanimEventHandler>();
-        blast.AddComponent<Animator>().AddClipEvent("", "TriggerDamage", 0.5f);
+        var blastAnimator = blast.AddComponent<Animator>();
+        blastAnimator.AddClipEvent("", "Sfx", 0.3f, "HIT,KO");
+        blastAnimator.AddClipEvent("", "TriggerDamage", 0.5f);
         Buff("BombBuff", "buff-bomb-desc", new BuffStruct { damageAmount = 150, damageAnimation = blast });
     }
 

@@ -74,10 +74,10 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get; private set; } = new ButtonClickedEvent();
 
-        /// <summary>Host API: a press, which clicks only an active, enabled, interactable button.</summary>
+        /// <summary>Host API: a press, which clicks only an active, enabled, interactable button whose image shows.</summary>
         public void Press()
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (isActiveAndEnabled && interactable && (image == null || image.enabled)) onClick.Invoke();
         }
     }
 

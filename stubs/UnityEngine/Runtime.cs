@@ -149,13 +149,13 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        private readonly List<(string parameter, string message, float time)> clipEvents = new List<(string, string, float)>();
+        private readonly List<(string parameter, string message, float time, object argument)> clipEvents = new List<(string, string, float, object)>();
 
         /// <summary>
         /// Host API: when the bool or trigger named turns true (or, for "", when the object
         /// appears), the clip plays and, at the time given, its event sends the message to this object.
         /// </summary>
-        public void AddClipEvent(string parameter, string message, float time = 0) { clipEvents.Add((parameter, message, time)); }
+        public void AddClipEvent(string parameter, string message, float time = 0, object argument = null) { clipEvents.Add((parameter, message, time, argument)); }
 
         private void OnEnable() { Fire(""); }
 
@@ -178,7 +178,7 @@ namespace UnityEngine
         {
             foreach (var clip in clipEvents)
                 if (clip.parameter == parameter)
-                    Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(clip.message); }, clip.time);
+                    Engine.Later(() => { if (this != null && gameObject.activeInHierarchy) gameObject.SendMessage(clip.message, clip.argument); }, clip.time);
         }
     }
 
