@@ -36,7 +36,9 @@ public static class Host
         {
             case "tap": Tap(words[1]); break;
             case "drag": Drag(words[1], words[2]); break;
-            case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "wait":
+                for (float t = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture); t > 0; t -= Engine.FrameTime) Frame();
+                break;
             default: CommandHandlers.Execute(line); break;
         }
         Settle();
@@ -49,12 +51,17 @@ public static class Host
         while (quiet < QuietSeconds && total < MaxSeconds && !Application.QuitRequested)
         {
             long before = output.Count;
-            Engine.Step();
-            PrintTexts();
-            PrintBoard();
+            Frame();
             quiet = output.Count != before ? 0 : quiet + Engine.FrameTime;
             total += Engine.FrameTime;
         }
+    }
+
+    private static void Frame()
+    {
+        Engine.Step();
+        PrintTexts();
+        PrintBoard();
     }
 
     /// <summary>Prints each label that appeared, changed or went away, as [parent/name] text.</summary>
@@ -111,20 +118,24 @@ public static class Host
         return found;
     }
 
+    /// <summary>
+    /// A press on a button, else on the topmost object of that name that a touch can hit (one
+    /// without a collider, or with an enabled one).
+    /// </summary>
     private static void Tap(string name)
     {
-        foreach (var go in Named(name))
+        var found = Named(name);
+        var button = found.Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null);
+        if (button != null)
         {
-            Input.mousePosition = go.transform.position;
-            var button = go.GetComponent<Button>();
-            if (button != null)
-            {
-                button.Press();
-                return;
-            }
-            go.SendMessage("OnMouseDown");
-            go.SendMessage("OnMouseUp");
+            button.Press();
+            return;
         }
+        var target = found.LastOrDefault(go => go.GetComponent<Collider2D>() == null || go.GetComponent<Collider2D>().enabled);
+        if (target == null) return;
+        Input.mousePosition = target.transform.position;
+        target.SendMessage("OnMouseDown");
+        target.SendMessage("OnMouseUp");
     }
 
     private static void Drag(string from, string to)
