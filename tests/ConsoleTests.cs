@@ -18,7 +18,7 @@ public class ConsoleTests
         TestEnv.Do("TestS3Battle skirmish");
         Assert.Equal(("Battle", "S3Skirmish"), (Application.loadedLevelName, BattleModel.BattleId));
         Assert.Equal(new[] { "Knight", "Archer", "Mage" }, BattleModel.Players.Select(p => p.name).ToArray());
-        Assert.Equal("Wolf", BattleModel.Enemies.Single().Stats.WarriorName);
+        Assert.Equal("Bandit", BattleModel.Enemies.Single().Stats.WarriorName);
         Assert.Equal(3, BattleModel.PlayerMovesRemaining);
     }
 
