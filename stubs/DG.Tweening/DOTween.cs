@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutExpo, InOutQuint, OutBack }
+    public enum Ease { Linear, OutQuad, OutExpo, InOutQuint }
 
     public static class DOTween
     {
@@ -42,9 +42,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return 1 - (1 - t) * (1 - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(-2 * t + 2, 2) / 2;
                 case Ease.OutExpo: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
                 case Ease.InOutQuint: return t < 0.5f ? 16 * (float)Math.Pow(t, 5) : 1 - (float)Math.Pow(-2 * t + 2, 5) / 2;
                 default: return t;

@@ -27,8 +27,6 @@ namespace Opencoding.CommandHandlerSystem
                 if (m.IsDefined(typeof(CommandHandlerAttribute))) handlers[m.Name] = m;
         }
 
-        public static bool IsCommand(string name) { return handlers.ContainsKey(name); }
-
         /// <summary>Runs a typed line; false when no such command is registered.</summary>
         public static bool Execute(string line)
         {

@@ -47,7 +47,6 @@ namespace SimpleJSON
         public virtual JSONNode this[int index] { get { return new JSONLazyCreator(); } set { } }
         public virtual string Value { get { return ""; } set { } }
         public virtual int Count { get { return 0; } }
-        public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
 
         public virtual void Add(string key, JSONNode item) { }
         public virtual void Add(JSONNode item) { Add(null, item); }
@@ -62,7 +61,6 @@ namespace SimpleJSON
         }
 
         public float AsFloat { get { return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f; } }
-        public double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
         public bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : !string.IsNullOrEmpty(Value) && Value != "0"; } }
         public virtual JSONArray AsArray { get { return this as JSONArray ?? new JSONArray(); } }
         public virtual JSONClass AsObject { get { return this as JSONClass ?? new JSONClass(); } }
@@ -108,7 +106,6 @@ namespace SimpleJSON
 
         public override JSONNode this[string key] { get { return new JSONLazyCreator(); } set { list.Add(value); } }
         public override int Count { get { return list.Count; } }
-        public override IEnumerable<JSONNode> Childs { get { return list; } }
         public override void Add(string key, JSONNode item) { list.Add(item); }
         public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 
@@ -141,8 +138,6 @@ namespace SimpleJSON
         }
 
         public override int Count { get { return dict.Count; } }
-        public override IEnumerable<JSONNode> Childs { get { return dict.Values; } }
-        public IEnumerable<string> Keys { get { return dict.Keys; } }
         public override void Add(string key, JSONNode item) { dict[key ?? Guid.NewGuid().ToString()] = item; }
         public IEnumerator GetEnumerator() { return dict.GetEnumerator(); }
 
@@ -168,9 +163,6 @@ namespace SimpleJSON
         internal bool isNumber, isBool;
 
         public JSONData(string value) { this.value = value; }
-        public JSONData(int value) { this.value = value.ToString(CultureInfo.InvariantCulture); isNumber = true; }
-        public JSONData(float value) { this.value = value.ToString(CultureInfo.InvariantCulture); isNumber = true; }
-        public JSONData(bool value) { this.value = value ? "true" : "false"; isBool = true; }
 
         public override string Value { get { return value; } set { this.value = value; isNumber = isBool = false; } }
 

@@ -70,14 +70,6 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry GetCurrent(int trackIndex) { return current.TryGetValue(trackIndex, out var e) ? e : null; }
-
-        public void ClearTracks()
-        {
-            current.Clear();
-            queued.Clear();
-        }
-
         public void Update(float delta)
         {
             foreach (var track in current.Keys.ToArray())

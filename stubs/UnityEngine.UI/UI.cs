@@ -83,5 +83,4 @@ namespace UnityEngine.UI
 
     public class LayoutGroup : Behaviour { }
     public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
 }

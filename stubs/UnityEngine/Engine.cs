@@ -129,12 +129,6 @@ namespace UnityEngine
             co.done = true;
         }
 
-        internal static IEnumerator Delayed(MonoBehaviour owner, string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Messages.Send(owner, method, null);
-        }
-
         /// <summary>Clears every object, coroutine and clock, as a fresh start of the player.</summary>
         public static void Reset()
         {
@@ -188,7 +182,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string loadedLevelName { get; internal set; }
         public static int loadedLevel { get { return sceneOrder.IndexOf(loadedLevelName); } }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
 
         /// <summary>Where saves are kept: the PERSISTENT_DATA_PATH setting, else ./PersistentData.</summary>
         public static string persistentDataPath { get; set; } =

@@ -51,8 +51,6 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        public static void Destroy(Object obj, float delay) { Destroy(obj); }
-
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -260,15 +258,6 @@ namespace UnityEngine
             Engine.Advance(co);
             return co;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Engine.coroutines.Where(c => c.owner == (object)this)) co.done = true;
-        }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(Engine.Delayed(this, methodName, time)); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>The engine's reflection messages: Awake, OnEnable, Start, Update and the rest.</summary>

@@ -12,12 +12,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogException(Exception e) { LogError(e); }
     }
 
     public class UnityException : Exception
@@ -122,12 +120,10 @@ namespace UnityEngine
     {
         public Color backgroundColor { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
         public Vector3 WorldToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
     }
 
@@ -169,10 +165,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
 
         public void SetTrigger(string name) { Fire(name); }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-
-        public void SetInteger(string name, int value) { parameters[name] = value; }
 
         private void Fire(string parameter)
         {
@@ -247,12 +239,6 @@ namespace UnityEngine
     public sealed class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

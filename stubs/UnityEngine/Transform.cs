@@ -26,8 +26,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -50,12 +48,6 @@ namespace UnityEngine
             _parent.children.Add(this);
         }
 
-        public Transform Find(string childName)
-        {
-            foreach (var c in children) if (c.gameObject.name == childName) return c;
-            return null;
-        }
-
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
@@ -69,6 +61,5 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; }
         public Vector2 anchorMax { get; set; }
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
     }
 }
