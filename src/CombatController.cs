@@ -222,8 +222,16 @@ public class CombatController
 
     public static int Distance(WarriorView from, WarriorView to)
     {
+        return Distance(from, from.CurrentGridPos, to);
+    }
+
+    /// <summary>
+    /// The fewest steps between the two footprints, with the first warrior standing at the origin.
+    /// </summary>
+    public static int Distance(WarriorView from, GridPos origin, WarriorView to)
+    {
         int best = int.MaxValue;
-        foreach (GridPos a in Footprint(from, from.CurrentGridPos))
+        foreach (GridPos a in Footprint(from, origin))
             foreach (GridPos b in Footprint(to, to.CurrentGridPos))
                 best = Mathf.Min(best, Mathf.Abs(a.x - b.x) + Mathf.Abs(a.y - b.y));
         return best;

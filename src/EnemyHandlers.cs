@@ -90,7 +90,7 @@ public class BasicEnemyHandler : IEnemyHandler
         int bestDistance = CombatController.Distance(Warrior, target);
         foreach (var tile in grid.CalculateTilesFromSubSection(area, Warrior.CurrentGridPos, range))
         {
-            int distance = DistanceFrom(tile, target);
+            int distance = CombatController.Distance(Warrior, tile, target);
             if (distance < bestDistance && Fits(tile))
             {
                 best = tile;
@@ -101,16 +101,6 @@ public class BasicEnemyHandler : IEnemyHandler
         {
             SystemModel.EventManager.TriggerEvent(new MoveWarriorEvent(Warrior, best));
         }
-    }
-
-    private int DistanceFrom(GridPos origin, WarriorView target)
-    {
-        int best = int.MaxValue;
-        foreach (var tile in CombatController.Footprint(Warrior, origin))
-        {
-            best = Mathf.Min(best, Mathf.Abs(tile.x - target.CurrentGridPos.x) + Mathf.Abs(tile.y - target.CurrentGridPos.y));
-        }
-        return best;
     }
 
     /// <summary>
