@@ -75,7 +75,7 @@ public static class Host
             // A label that grew by lines (a log) shows only its new lines.
             string content = last != null && text.text.StartsWith(last + "\n") ? text.text.Substring(last.Length + 1) : text.text;
             foreach (var line in content.Split('\n'))
-                Console.WriteLine(string.Format("[{0}] {1}", Path(text), line));
+                Console.WriteLine(string.Format("[{0}] {1}{2}", Path(text), line, text.color.Equals(Color.white) ? "" : " in " + text.color));
         }
         foreach (var text in shown.Keys.Where(t => !visible.Contains(t)).ToList())
         {
@@ -93,7 +93,7 @@ public static class Host
             .GroupBy(h => h.TileType).Select(g => g.Key + " " + string.Join(" ", g.Select(h => h.name))));
         if (now != highlights) Console.WriteLine("Highlights: " + (now == "" ? "none" : now));
         highlights = now;
-        now = string.Join(" ", UnityEngine.Object.FindObjectsOfType<DraggableBuff>().Select(b => b.name));
+        now = string.Join(" ", UnityEngine.Object.FindObjectsOfType<DraggableBuff>().Select(b => b.name + (b.GetComponent<Button>().interactable ? "" : "(off)")));
         if (now != buffs) Console.WriteLine("Buffs: " + (now == "" ? "none" : now));
         buffs = now;
     }

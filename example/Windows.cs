@@ -89,30 +89,30 @@ public static class Windows
 
     public static void RegisterBuffs()
     {
-        Buff("HealthBuff", "buff-health-desc", new BuffStruct { healPercent = 0.25f });
-        Buff("ManaBuff", "buff-mana-desc", new BuffStruct { manaPoints = 1 });
-        Buff("AtkBuff", "buff-atk-desc", new BuffStruct { attackPercent = 0.3f });
-        Buff("DefBuff", "buff-def-desc", new BuffStruct { defendPercent = 0.3f });
-        Buff("MoveBuff", "buff-move-desc", new BuffStruct { movementRange = 1 });
-        Buff("InvincibleBuff", "buff-invincible-desc", new BuffStruct { defendPercent = 1f });
-        Buff("PoisonBuff", "buff-poison-desc", new BuffStruct { statusEffect = new[] { new StatusEffectValues { type = StatusEffect.POISONED, potency = 30, duration = 3, statusTextOnDrop = "Poisoned", spineAnimationOnDrop = "hit" } } });
-        Buff("FreezeBuff", "buff-freeze-desc", new BuffStruct { statusEffect = new[] { new StatusEffectValues { type = StatusEffect.FROZEN, duration = 1, statusTextOnDrop = "Frozen" } } });
+        Buff("HealthBuff", "buff-health-desc", "node1", new BuffStruct { healPercent = 0.25f });
+        Buff("ManaBuff", "buff-mana-desc", "", new BuffStruct { manaPoints = 1 });
+        Buff("AtkBuff", "buff-atk-desc", "node2", new BuffStruct { attackPercent = 0.3f });
+        Buff("DefBuff", "buff-def-desc", "node2", new BuffStruct { defendPercent = 0.3f });
+        Buff("MoveBuff", "buff-move-desc", "node3", new BuffStruct { movementRange = 1 });
+        Buff("InvincibleBuff", "buff-invincible-desc", "node3", new BuffStruct { defendPercent = 1f });
+        Buff("PoisonBuff", "buff-poison-desc", "node3", new BuffStruct { statusEffect = new[] { new StatusEffectValues { type = StatusEffect.POISONED, potency = 30, duration = 3, statusTextOnDrop = "Poisoned", statusTextColor = new Color(0.4f, 0.8f, 0.2f), spineAnimationOnDrop = "hit" } } });
+        Buff("FreezeBuff", "buff-freeze-desc", "node3", new BuffStruct { statusEffect = new[] { new StatusEffectValues { type = StatusEffect.FROZEN, duration = 1, statusTextOnDrop = "Frozen", statusTextColor = new Color(0.5f, 0.8f, 1f) } } });
         var blast = GameObject.CreateAsset("BombBlast");
         blast.AddComponent<DamageableBuff>();
         blast.AddComponent<SpineMecanimEventHandler>();
         var blastAnimator = blast.AddComponent<Animator>();
         blastAnimator.AddClipEvent("", "Sfx", 0.3f, "HIT,KO");
         blastAnimator.AddClipEvent("", "TriggerDamage", 0.5f);
-        Buff("BombBuff", "buff-bomb-desc", new BuffStruct { damageAmount = 150, damageAnimation = blast });
+        Buff("BombBuff", "buff-bomb-desc", "node3", new BuffStruct { damageAmount = 150, damageAnimation = blast });
     }
 
-    private static void Buff(string name, string tooltip, BuffStruct values)
+    private static void Buff(string name, string tooltip, string unlockedAfterNodeId, BuffStruct values)
     {
         var buff = GameObject.CreateAsset(name);
         buff.AddComponent<Image>().sprite = Sprite.Blank(name);
         buff.AddComponent<Button>();
         if (values.statusEffect == null) values.statusEffect = new StatusEffectValues[0];
-        Add<DraggableBuff>(buff, "buffValues", values, "tooltipLabel", tooltip, "unlockedAfterNodeId", "");
+        Add<DraggableBuff>(buff, "buffValues", values, "tooltipLabel", tooltip, "unlockedAfterNodeId", unlockedAfterNodeId);
         Resources.Register("Prefabs/Buffs/" + name, buff);
     }
 }

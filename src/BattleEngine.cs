@@ -144,6 +144,7 @@ public class BattleEngine : MonoBehaviour, IEventListener
     {
         _playerTurn = playerTurn;
         _turnActive = false;
+        _battleUIView.SetBuffsEnabled(playerTurn);
         string turnKey = playerTurn ? "battle_text_player_turn" : "battle_text_enemy_turn";
         _battleUIView.ShowTurn(LocalizationManager.GetText(turnKey), delegate
         {

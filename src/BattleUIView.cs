@@ -26,6 +26,7 @@ public class BattleUIView : MonoBehaviour
 
     private readonly Dictionary<WarriorView, WarriorStatusBar> _statusBars = new Dictionary<WarriorView, WarriorStatusBar>();
     private readonly List<BattleTweenAnim> _textAnimations = new List<BattleTweenAnim>();
+    private bool _buffsEnabled = true;
 
     public TimerView Timer { get { return timerView; } }
 
@@ -36,6 +37,13 @@ public class BattleUIView : MonoBehaviour
             AddStatusBar(player, true);
         foreach (WarriorView enemy in BattleModel.Enemies)
             AddStatusBar(enemy, false);
+
+        // Buffs unlock once the map node that each names is completed.
+        foreach (GameObject prefab in Resources.LoadAll<GameObject>("Prefabs/Buffs"))
+        {
+            if (prefab.GetComponent<DraggableBuff>().isAvailable)
+                GameModel.SetBuffUnlocked(prefab.name.ToLower());
+        }
 
         // The battle's first wave gets the unlocked buffs; later waves get back what is left.
         BattleBuffs buffs = BattleModel.BattleBuffs;
@@ -78,10 +86,21 @@ public class BattleUIView : MonoBehaviour
         DraggableBuff buff = Instantiate(prefab).GetComponent<DraggableBuff>();
         buff.name = prefab.name;
         buff.transform.SetParent(buffBar, false);
+        buff.SetEnabled(_buffsEnabled);
         buff.transform.position = position;
         BattleModel.BattleBuffs.BuffInstances.Add(buff);
         BattleModel.BattleBuffs.BuffNames.Add(prefab.name);
         buff.transform.DOMove(BuffSlot(BattleModel.BattleBuffs.BuffInstances.Count - 1), BUFF_MOVE_TIME).OnComplete(delegate { onComplete(); });
+    }
+
+    /// <summary>
+    /// Buffs are for the player's turn: the bar, and each buff that drops later, follows the turn.
+    /// </summary>
+    public void SetBuffsEnabled(bool enabled)
+    {
+        _buffsEnabled = enabled;
+        foreach (DraggableBuff buff in BattleModel.BattleBuffs.BuffInstances)
+            buff.SetEnabled(enabled);
     }
 
     /// <summary>
@@ -146,6 +165,7 @@ public class BattleUIView : MonoBehaviour
         Text text = Instantiate(damageTextPrefab);
         text.transform.SetParent(transform, false);
         text.text = textParams.Text;
+        text.color = textParams.Color;
         Vector3 start = textParams.Warrior.transform.position;
         text.transform.localPosition = start;
         BattleTweenAnim animation = null;

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// One animation the combat animation controller plays for a warrior.
 /// </summary>
@@ -21,6 +23,7 @@ public class TextAnimationParams : ICombatAnimationParams
     public WarriorView Warrior { get; private set; }
     public string Text { get; private set; }
     public TextAnimType TextType { get; private set; }
+    public Color Color { get; set; } = Color.white;
 }
 
 /// <summary>

@@ -37,7 +37,7 @@ public class StatusEffectController
         }
         if (!string.IsNullOrEmpty(effect.statusTextOnDrop))
         {
-            _battleUIView.AnimateDamageText(new TextAnimationParams(target, effect.statusTextOnDrop, TextAnimType.Regular), delegate { });
+            _battleUIView.AnimateDamageText(new TextAnimationParams(target, effect.statusTextOnDrop, TextAnimType.Regular) { Color = effect.statusTextColor }, delegate { });
         }
         if (effect.animationPrefab != null)
         {

@@ -65,6 +65,17 @@ public class BuffTests
     }
 
     [Fact]
+    public void BuffsUnlockOnceTheirNodeIsCompleted()
+    {
+        TestEnv.StartBattle("1Forest");
+        Assert.Equal(new[] { "ManaBuff" }, Buffs());
+
+        TestEnv.Do("SetNodeCompleted node1");
+        TestEnv.EnterBattle("1Forest");
+        Assert.Equal(new[] { "ManaBuff", "HealthBuff" }, Buffs());
+    }
+
+    [Fact]
     public void DefeatedEnemiesDropOnlyUnlockedBuffs()
     {
         TestEnv.StartBattle("0Tutorial", "node1");

@@ -31,6 +31,7 @@ public static class TestEnv
         SystemModel.EventManager = new EventManager();
         BattleModel.BattleResources = new BattleResources();
         GameModel.Tutorials.Clear();
+        GameModel.UnlockedBuffs = new System.Collections.Generic.List<string> { "manabuff" };
         // The UI sounds are kept in a static map that a second boot scene would fill again.
         var uiSounds = typeof(UserInterfaceSFX).GetField("_userIntefaceSfxDictionary", BindingFlags.NonPublic | BindingFlags.Static);
         ((IDictionary)uiSounds.GetValue(null)).Clear();

@@ -65,6 +65,13 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
+        /// <summary>The registered objects of the type directly in the folder, in registration order.</summary>
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return registered.Where(pair => string.Equals(Path.GetDirectoryName(pair.Key), path, StringComparison.OrdinalIgnoreCase))
+                .Select(pair => pair.Value).OfType<T>().ToArray();
+        }
+
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
