@@ -270,16 +270,13 @@ public class BattleEngine : MonoBehaviour, IEventListener
         bool playersLeft = BattleModel.Players.Exists(player => player.Stats.Health > 0);
         if (enemiesLeft && playersLeft)
             return false;
-        _battleOver = true;
-        _turnActive = false;
-        _battleUIView.Timer.StopTimer();
-        DeselectWarrior();
         if (!enemiesLeft)
         {
             EndWave();
         }
         else
         {
+            StopTurn();
             BattleModel.GoldToRevive = BattleUtils.CalculateGoldToRevive();
             SystemModel.WindowManager.OpenWindow(WindowType.BATTLE_LOST);
         }
@@ -287,11 +284,29 @@ public class BattleEngine : MonoBehaviour, IEventListener
     }
 
     /// <summary>
-    /// The end of a wave: its ON_WAVE_END triggers for the next wave number, then the next wave,
-    /// or, after the last, the battle won. The console's SkipWave runs it too.
+    /// Ends the turn for good: no timer, no selection. False when the battle was already over.
+    /// </summary>
+    private bool StopTurn()
+    {
+        if (_battleOver)
+            return false;
+        _battleOver = true;
+        _turnActive = false;
+        _battleUIView.Timer.StopTimer();
+        DeselectWarrior();
+        return true;
+    }
+
+    /// <summary>
+    /// The end of a wave, once: the battle's turn stops, then its ON_WAVE_END triggers for the next
+    /// wave number run, then the next wave, or, after the last, the battle won. The console's
+    /// SkipWave runs it too.
     /// </summary>
     public static void EndWave()
     {
+        BattleEngine engine = FindObjectOfType<BattleEngine>();
+        if (engine != null && !engine.StopTurn())
+            return;
         WaveTrigger trigger = new WaveTrigger();
         trigger.battleId = BattleModel.BattleId;
         trigger.wave = BattleModel.CurrentWave + 1;

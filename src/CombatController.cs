@@ -63,17 +63,25 @@ public class CombatController
             positions.Add(new Vector3(GameModel.TileSize * node.PosX, -GameModel.TileSize * node.PosY, 0));
         if (target.x != start.x)
             warrior.WarriorDirection = target.x < start.x ? WarriorDirection.WEST : WarriorDirection.EAST;
-        TrapTileView trap = grid.GetMatrixByType(MatrixType.TRAP_MATRIX)[target.y][target.x] as TrapTileView;
+        ITileView[][] traps = grid.GetMatrixByType(MatrixType.TRAP_MATRIX);
+        TrapTileView trap = traps[target.y][target.x] as TrapTileView;
         _animationController.QueueAnimations(new List<ICombatAnimationParams> { new MoveAnimationParams(warrior, positions, STEP_TIME, trap) });
 
         BattleUtils.LogBattleEvent(string.Format("{0} moves to {1}x{2}", warrior.name, target.x, target.y));
+        if (trap != null)
+        {
+            BattleUtils.LogBattleEvent(string.Format("{0} springs a trap", warrior.name));
+            // A one-shot trap springs only the first time it is stepped on.
+            if (trap.IsOneShot)
+                traps[target.y][target.x] = null;
+        }
         if (warrior.TileType == TileTypeEnum.Player)
             SystemModel.EventManager.TriggerEvent(new TutorialProgressEvent(TutorialProgressType.MOVE_WARRIOR, string.Format("{0},{1}", target.x, target.y)));
     }
 
     /// <summary>
-    /// A warrior with mana casts over its pattern for the direction and spends the mana; otherwise
-    /// it strikes the one target, which may counter.
+    /// A warrior with mana whose pattern for the direction holds the target casts over the pattern
+    /// and spends the mana; otherwise it strikes the one target, which may counter.
     /// </summary>
     public void ProcessAttack(WarriorView attacker, GridPos targetPos)
     {
@@ -86,13 +94,19 @@ public class CombatController
             attacker.WarriorDirection = dx < 0 ? WarriorDirection.WEST : WarriorDirection.EAST;
         Vector2 direction = Mathf.Abs(dx) >= Mathf.Abs(dy) ? new Vector2(Mathf.Clamp(dx, -1, 1), 0) : new Vector2(0, Mathf.Clamp(dy, -1, 1));
 
+        ElementalAttackPattern pattern = null;
+        List<WarriorView> inPattern = new List<WarriorView>();
         if (attacker.Stats.Mana > 0 && attacker.Stats.ElementalAttackPatterns.Count >= attacker.Stats.Mana)
         {
-            ElementalAttackPattern pattern = attacker.Stats.ElementalAttackPatterns[attacker.Stats.Mana - 1];
+            pattern = attacker.Stats.ElementalAttackPatterns[attacker.Stats.Mana - 1];
+            inPattern = WarriorsInPattern(attacker, pattern.GetAoePattern(direction));
+        }
+        if (inPattern.Contains(target))
+        {
             int damage = attacker.Stats.CalculateElementalDamage();
             attacker.Stats.Mana = 0;
             QueueAttackAnimation(attacker, pattern.GetDirectionSuffix(direction));
-            foreach (WarriorView struck in WarriorsInPattern(attacker, pattern.GetAoePattern(direction)))
+            foreach (WarriorView struck in inPattern)
                 Strike(attacker, struck, damage);
         }
         else

@@ -131,4 +131,39 @@ public class BattleTests
         Assert.True(Warrior("Knight").Stats.Health < health);
         Assert.Equal(3, BattleModel.PlayerMovesRemaining);
     }
+
+    [Fact]
+    public void AManaAttackOnATargetOutsideItsPatternIsAPlainAttack()
+    {
+        TestEnv.StartBattle("0Tutorial", "node1");
+        TestEnv.Do("SkipConversation", "drag ManaBuff Archer", "tap Archer", "tap 3x2");
+        var goblin = Warrior("Goblin-3x2");
+        Assert.True(goblin.Stats.Health < goblin.Stats.MaxHealth);
+        Assert.Equal(1, Warrior("Archer").Stats.Mana);
+    }
+
+    [Fact]
+    public void ASkippedWaveEndsOnceAndTheBattleReturnsToTheMap()
+    {
+        TestEnv.StartBattle("1Forest");
+        TestEnv.Do("SkipWave", "SkipWave", "wait 25", "tap Continue");
+        Assert.Equal("MetaMap", Application.loadedLevelName);
+        Assert.Contains("node2", GameModel.CompletedMapNodes);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AOneShotTrapSpringsOnlyOnce()
+    {
+        TestEnv.StartBattle("1Forest");
+        TestEnv.Do("SkipWave");
+        var knight = Warrior("Knight");
+        foreach (var x in new[] { 3, 2, 3 })
+        {
+            SystemModel.EventManager.TriggerEvent(new MoveWarriorEvent(knight, new GridPos { x = x, y = 2 }));
+            Host.Settle();
+        }
+        var log = GameObject.Find("BattleLog").GetComponent<UnityEngine.UI.Text>().text;
+        Assert.Single(log.Split('\n'), line => line == "Knight springs a trap");
+    }
 }
