@@ -51,8 +51,6 @@ public class BattleEngine : MonoBehaviour, IEventListener
         _combatController = new CombatController(_battleUIView, _animationController);
         _statusEffectController = new StatusEffectController(_battleUIView, _animationController);
         BuffDragHandler.Init(_battleUIView, gridView, _animationController, _statusEffectController, battleSfx);
-        foreach (SpineMecanimEventHandler handler in gridView.GetComponentsInChildren<SpineMecanimEventHandler>())
-            handler.SetBattleSFX(battleSfx);
 
         _attackBreakableListener = new AttackBreakableEventListener(_combatController);
         SystemModel.EventManager.AddListener(typeof(AttackBreakableEvent).ToString(), _attackBreakableListener);
@@ -62,7 +60,7 @@ public class BattleEngine : MonoBehaviour, IEventListener
 
     public void StartBattle()
     {
-        SystemModel.AudioManager.TransitionSnapshot(MusicPreset.LEVEL_BATTLE);
+        SystemModel.EventManager.TriggerEvent(new SwitchPresetEvent(MusicPreset.LEVEL_BATTLE));
         bool playerFirst;
         switch (BattleModel.GetCurrentWaveData().initialTurn)
         {

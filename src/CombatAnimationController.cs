@@ -47,10 +47,12 @@ public class CombatAnimationController
             }
             else if (animation is SpineAnimationParams spine)
             {
+                PlaySound(spine.Warrior, spine.AnimationName.StartsWith("attack") ? SpineSoundEffectEnum.ATTACK : SpineSoundEffectEnum.HIT);
                 yield return new WaitForSeconds(PlayOnce(spine.Warrior, spine.AnimationName, spine.Loop));
             }
             else if (animation is DeathAnimationParams death)
             {
+                PlaySound(death.Warrior, SpineSoundEffectEnum.KO);
                 yield return new WaitForSeconds(PlayOnce(death.Warrior, death.Warrior.GetMappedAnimation(death.AnimationName), false));
                 death.Warrior.gameObject.SetActive(false);
             }
@@ -74,6 +76,14 @@ public class CombatAnimationController
         warrior.SkeletonAnimation.state.SetAnimation(0, warrior.GetMappedAnimation("idle"), true);
         if (move.Trap != null)
             move.Trap.TriggerAnimation();
+    }
+
+    /// <summary>The warrior's own sound for what it plays, from its WarriorSfx child if it has one.</summary>
+    private static void PlaySound(WarriorView warrior, SpineSoundEffectEnum sound)
+    {
+        WarriorSFX sfx = warrior.GetComponentInChildren<WarriorSFX>();
+        if (sfx != null)
+            sfx.TriggerSoundEffect(sound);
     }
 
     /// <summary>Plays a Spine animation, idling after a one-shot, and gives its length.</summary>

@@ -11,7 +11,7 @@ public class MetaMap : MonoBehaviour
     public void Init()
     {
         GameModel.UpdateGameState(GameState.META_MAP);
-        SystemModel.AudioManager.TransitionSnapshot(MusicPreset.MAP);
+        SystemModel.EventManager.TriggerEvent(new SwitchPresetEvent(MusicPreset.MAP));
         SetupNodes();
     }
 

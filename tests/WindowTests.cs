@@ -63,6 +63,26 @@ public class WindowTests
     }
 
     [Fact]
+    public void WarriorsSoundTheirAttacksAndHits()
+    {
+        TestEnv.StartBattle("0Tutorial", "node1");
+        TestEnv.Do("SkipConversation");
+        var screen = Console.Out;
+        var log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            TestEnv.Do("tap Knight", "drag Knight 2x2", "tap Knight", "tap 3x2");
+        }
+        finally
+        {
+            Console.SetOut(screen);
+        }
+        Assert.Contains("Sound: knight_attack", log.ToString());
+        Assert.Contains("Sound: goblin_hit", log.ToString());
+    }
+
+    [Fact]
     public void AssetQualityFollowsThePlatformAndScreen()
     {
         try
