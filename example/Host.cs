@@ -18,12 +18,12 @@ public static class Host
     private static readonly CountingWriter output = new CountingWriter(Console.Out);
     private static readonly Dictionary<Text, string> shown = new Dictionary<Text, string>();
 
-    public static void Start(int seed = 1)
+    public static void Start(string scene = "Boot", int seed = 1)
     {
         Console.SetOut(output);
         UnityEngine.Random.InitState(seed);
         Scenes.Register();
-        Application.LoadLevel("Boot");
+        Application.LoadLevel(scene);
         Settle();
     }
 
@@ -119,11 +119,12 @@ public static class Host
     }
 
     /// <summary>
-    /// A press on a button, else on the topmost object of that name that a touch can hit (one
+    /// A press on a button drawn by OnGUI, else on a button, else on the topmost object of that name that a touch can hit (one
     /// without a collider, or with an enabled one).
     /// </summary>
     private static void Tap(string name)
     {
+        if (GUILayout.Tap(name)) return;
         var found = Named(name);
         var button = found.Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null);
         if (button != null)

@@ -1,58 +1,43 @@
-using System.Net;
-using System.Threading;
-using HTTP;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
 public class HttpSampleTests
 {
     [Fact]
-    public void TheHandlersFillTheirResponses()
-    {
-        var request = new Request("GET", "http://localhost/hello");
-        new HelloWorldHandler().GET(request);
-        Assert.Equal((200, "OK", "Hello, World!"), (request.response.status, request.response.message, request.response.Text));
-
-        new AnotherHelloWorldHandler().GET(request);
-        Assert.Equal("{\"boo\":\"ya!\"}", request.response.Text);
-        Assert.Equal("application/json", request.response.headers.Get("Content-Type"));
-    }
-
-    [Fact]
-    public void KeepAliveSendsThreeRequestsToThisMachine()
+    public void TheSampleSceneSendsItsRequestsToItsOwnServer()
     {
         TestEnv.Reset();
-        int port = 18000 + System.Environment.ProcessId % 1000;
-        int received = 0;
-        using (var listener = new HttpListener())
+        string host = string.Format("http://127.0.0.1:{0}", 18000 + Environment.ProcessId % 1000);
+        HTTP.Request.Host = host;
+        var screen = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
         {
-            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
-            listener.Start();
-            new Thread(() =>
-            {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        var context = listener.GetContext();
-                        Interlocked.Increment(ref received);
-                        context.Response.StatusCode = 200;
-                        context.Response.Close();
-                    }
-                    catch (HttpListenerException) { return; }
-                }
-            }) { IsBackground = true }.Start();
-
-            Request.Host = string.Format("http://127.0.0.1:{0}", port);
-            new GameObject("Sample").AddComponent<KeepAliveExample>();
-            for (int frame = 0; frame < 2000 && received < 3; frame++)
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-            listener.Stop();
+            Scenes.Register();
+            Application.LoadLevel("KeepAlive");
+            TestEnv.Do("wait 4");
+            Assert.Equal(3, log.ToString().Split('\n').Count(line => line.Trim() == "200"));
+            TestEnv.Do("tap Restart", "wait 4");
+            Assert.Equal(6, log.ToString().Split('\n').Count(line => line.Trim() == "200"));
         }
-        Assert.Equal(3, received);
+        finally
+        {
+            Console.SetOut(screen);
+        }
         Assert.Empty(Engine.Exceptions);
+
+        using (var client = new HttpClient())
+        {
+            Assert.Equal("Hello, World!", client.GetStringAsync(host + "/").Result);
+            var json = client.GetAsync(host + "/boo").Result;
+            Assert.Equal("{\"boo\":\"ya!\"}", json.Content.ReadAsStringAsync().Result);
+            Assert.Equal("application/json", json.Content.Headers.ContentType.MediaType);
+            Assert.Equal(404, (int)client.GetAsync(host + "/other").Result.StatusCode);
+        }
     }
 }

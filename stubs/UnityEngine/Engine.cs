@@ -66,6 +66,10 @@ namespace UnityEngine
                 if (!co.done && Ready(co)) Advance(co);
             }
             coroutines.RemoveAll(c => c.done);
+            foreach (var go in GameObject.SceneObjects())
+                foreach (var c in go.components.ToArray())
+                    if (c is MonoBehaviour b && b.started && b.isActiveAndEnabled && !b.destroyed)
+                        Messages.Send(b, "OnGUI", null);
 
             try { OnFrame?.Invoke(); }
             catch (Exception e) { Report(e); }

@@ -236,7 +236,22 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static bool Button(string text) { return false; }
+        private static readonly HashSet<string> drawn = new HashSet<string>(), tapped = new HashSet<string>();
+
+        /// <summary>Host API: a tap on the button drawn with that label; false if none was drawn.</summary>
+        public static bool Tap(string label)
+        {
+            if (!drawn.Contains(label)) return false;
+            tapped.Add(label);
+            return true;
+        }
+
+        /// <summary>Draws the button; true once after the host tapped it.</summary>
+        public static bool Button(string text)
+        {
+            drawn.Add(text);
+            return tapped.Remove(text);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
