@@ -7,13 +7,3 @@ public class GenericSoundEffect : MonoBehaviour
 {
     public AudioClip[] Sounds = new AudioClip[0];
 }
-
-public class UserInterfaceSoundEffect : GenericSoundEffect
-{
-    public UserInterfaceSoundEffectEnum SoundEffectEnum;
-}
-
-public class SpineSoundEffect : GenericSoundEffect
-{
-    public SpineSoundEffectEnum SoundEffectEnum;
-}

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Puts status effects on warriors and counts them down by turns: a frozen warrior cannot act while
-/// it lasts, a poisoned one loses the potency in health at the start of each of its turns.
+/// it lasts, a poisoned one loses the potency in health at the end of each of its side's turns.
 /// </summary>
 public class StatusEffectController
 {
@@ -59,7 +59,7 @@ public class StatusEffectController
     }
 
     /// <summary>
-    /// At the start of a side's turn: poison hurts, then every effect has one turn less.
+    /// At the end of a side's turn: poison hurts, then every effect has one turn less.
     /// </summary>
     public void ProcessTurn(List<WarriorView> warriors)
     {

@@ -32,7 +32,7 @@ public class BattleTests
         // A wolf covers two tiles.
         Assert.Same(Warrior("Wolf-5x1"), Cell(MatrixType.WARRIOR_MATRIX, 6, 1));
         Assert.IsType<WallTileView>(Cell(MatrixType.WALL_MATRIX, 3, 1));
-        Assert.True(engine.IsPlayerTurn || BattleModel.PlayerMovesRemaining == 0);
+        Assert.True(engine.IsPlayerTurn);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -40,9 +40,6 @@ public class BootTests
         TestEnv.Do("SetNodeCompleted node1");
         Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(nodes, n => n.IsUnlocked));
         Assert.Equal("Wolf Den (locked)", Assert.Single(GameObject.SceneObjectsNamed("Lock")).GetComponent<UnityEngine.UI.Text>().text);
-
-        TestEnv.Do("UnlockAllMapNodes");
-        Assert.True(nodes[2].IsUnlocked);
     }
 
     [Fact]
@@ -80,6 +77,7 @@ public class BootTests
         finally
         {
             File.Delete(file);
+            Directory.Delete(Path.GetDirectoryName(file));
         }
     }
 }

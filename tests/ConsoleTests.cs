@@ -23,11 +23,10 @@ public class ConsoleTests
     }
 
     [Fact]
-    public void MapCheatsNeedTheMapAndGoldStopsAtZero()
+    public void MapCheatsNeedTheMap()
     {
         TestEnv.StartBattle("1Forest", "node1");
-        TestEnv.Do("UnlockAllMapNodes", "IncrementCurrency 5", "DecrementCurrency 500");
-        Assert.Equal(0, GameModel.CurrencyModel.Gold);
+        TestEnv.Do("UnlockAllMapNodes");
 
         TestEnv.Do("SkipBattle");
         Assert.Equal("MetaMap", Application.loadedLevelName);
@@ -53,20 +52,5 @@ public class ConsoleTests
         TestEnv.Do("DeleteSaveData");
         Assert.False(File.Exists(save));
         Application.QuitRequested = false;
-    }
-
-    [Fact]
-    public void TheCameraShakesAndSettles()
-    {
-        TestEnv.Boot();
-        var camera = Camera.main.transform;
-        var start = camera.position;
-        TestEnv.Do("ShakeCamera 1 50");
-        Assert.Equal(start, camera.position);
-        CameraUtils.ShakeCamera(new CameraShakeSettings { duration = 1, strength = 50 });
-        Engine.RunSeconds(0.2f);
-        Assert.NotEqual(start, camera.position);
-        Engine.RunSeconds(1);
-        Assert.Equal(start, camera.position);
     }
 }

@@ -49,7 +49,7 @@ public class ResultTests
 
         Assert.Equal(1, BattleModel.CurrentWave);
         Assert.Equal(new[] { "Goblin-5x1", "Wolf-5x3" }, BattleModel.Enemies.Select(e => e.name).ToArray());
-        Assert.True(Warrior("Knight").Stats.Health <= 100);
+        Assert.Equal(100, Warrior("Knight").Stats.Health);
     }
 
     [Fact]

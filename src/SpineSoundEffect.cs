@@ -1,0 +1,4 @@
+public class SpineSoundEffect : GenericSoundEffect
+{
+    public SpineSoundEffectEnum SoundEffectEnum;
+}

@@ -1,0 +1,4 @@
+public class UserInterfaceSoundEffect : GenericSoundEffect
+{
+    public UserInterfaceSoundEffectEnum SoundEffectEnum;
+}
