@@ -8,7 +8,7 @@ using Xunit;
 public class HttpSampleTests
 {
     [Fact]
-    public void TheSampleSceneSendsItsRequestsToItsOwnServer()
+    public async System.Threading.Tasks.Task TheSampleSceneSendsItsRequestsToItsOwnServer()
     {
         TestEnv.Reset();
         string host = string.Format("http://127.0.0.1:{0}", 18000 + Environment.ProcessId % 1000);
@@ -33,11 +33,11 @@ public class HttpSampleTests
 
         using (var client = new HttpClient())
         {
-            Assert.Equal("Hello, World!", client.GetStringAsync(host + "/").Result);
-            var json = client.GetAsync(host + "/boo").Result;
-            Assert.Equal("{\"boo\":\"ya!\"}", json.Content.ReadAsStringAsync().Result);
+            Assert.Equal("Hello, World!", await client.GetStringAsync(host + "/"));
+            var json = await client.GetAsync(host + "/boo");
+            Assert.Equal("{\"boo\":\"ya!\"}", await json.Content.ReadAsStringAsync());
             Assert.Equal("application/json", json.Content.Headers.ContentType.MediaType);
-            Assert.Equal(404, (int)client.GetAsync(host + "/other").Result.StatusCode);
+            Assert.Equal(404, (int)(await client.GetAsync(host + "/other")).StatusCode);
         }
     }
 }

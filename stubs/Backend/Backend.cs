@@ -6,9 +6,9 @@ using System;
 using System.IO;
 using UnityEngine;
 
-public enum HttpMethod { Get, Post, Put, Delete }
+public enum HttpMethod { Get, Delete }
 
-public enum ServiceReturnError { None, NotFound, InvalidResponse }
+public enum ServiceReturnError { NotFound, InvalidResponse }
 
 public class JSONServiceRequest
 {

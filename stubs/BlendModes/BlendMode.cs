@@ -2,5 +2,5 @@
 // drawn here, so the mode is only carried as data.
 namespace BlendModes
 {
-    public enum BlendMode { Normal, Multiply, Screen, Overlay, SoftLight, HardLight, Darken, Lighten }
+    public enum BlendMode { Normal }
 }

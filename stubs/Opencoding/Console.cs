@@ -12,10 +12,7 @@ using UnityEngine;
 namespace Opencoding.CommandHandlerSystem
 {
     [AttributeUsage(AttributeTargets.Method)]
-    public sealed class CommandHandlerAttribute : Attribute
-    {
-        public string Description { get; set; }
-    }
+    public sealed class CommandHandlerAttribute : Attribute { }
 
     public static class CommandHandlers
     {

@@ -18,7 +18,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
         public float Time { get; internal set; }
         internal float Delay;
         public override string ToString() { return Animation.name; }
@@ -47,7 +46,7 @@ namespace Spine
         {
             var animation = data.FindAnimation(name);
             if (animation == null) throw new ArgumentException("Animation not found: " + name, "animationName");
-            return new TrackEntry { Animation = animation, Loop = loop };
+            return new TrackEntry { Animation = animation };
         }
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)

@@ -173,9 +173,9 @@ namespace UnityEngine
         public float progress { get; internal set; }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXEditor, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android }
 
-    public enum SystemLanguage { English, French, German, Spanish, Unknown }
+    public enum SystemLanguage { English }
 
     public static class Application
     {

@@ -102,7 +102,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool activeSelf { get { return selfActive; } }
-        public string tag { get; set; }
         internal bool InScene { get { return !destroyed && !transform.root.gameObject.isAsset; } }
 
         internal static List<GameObject> SceneObjects() { return all.Where(g => g.InScene).ToList(); }
@@ -185,10 +184,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
         public T GetComponentInChildren<T>()
@@ -216,8 +213,6 @@ namespace UnityEngine
                     if (c is T found) return found;
             return default(T);
         }
-
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component

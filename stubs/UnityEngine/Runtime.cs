@@ -31,10 +31,7 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class Texture2D : Object
-    {
-        public int width, height;
-    }
+    public class Texture2D : Object { }
 
     public class Sprite : Object
     {
@@ -195,7 +192,6 @@ namespace UnityEngine
             var uri = new Uri(url);
             string local = Path.Combine(ServerFolder, uri.AbsolutePath.TrimStart('/'));
             if (Directory.Exists(local)) assetBundle = new AssetBundle(local);
-            else if (File.Exists(local)) text = File.ReadAllText(local);
             else error = "404 Not Found";
             Engine.Later(() => { isDone = true; progress = 1f; });
         }
@@ -204,7 +200,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public string error { get; private set; }
-        public string text { get; private set; }
         public bool isDone { get; private set; }
         public float progress { get; private set; }
         public AssetBundle assetBundle { get; private set; }
