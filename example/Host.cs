@@ -119,8 +119,8 @@ public static class Host
     }
 
     /// <summary>
-    /// A press on a button drawn by OnGUI, else on a button, else on the topmost object of that name that a touch can hit (one
-    /// without a collider, or with an enabled one).
+    /// A press on a button drawn by OnGUI, else on a button, else on the topmost object of that name
+    /// that a touch can hit (one without a collider, or with an enabled one).
     /// </summary>
     private static void Tap(string name)
     {
