@@ -20,14 +20,7 @@ public class BattleWonWindow : UIWindow
     {
         base.Awake();
         WindowName = WindowType.BATTLE_WON.ToString();
-        foreach (PartyMember member in GameModel.PartyModel.ActivePartyMembers)
-        {
-            WarriorCard card = Instantiate(warriorCardPrefab);
-            card.transform.SetParent(cardsContainer, false);
-            card.name = member.name + "Card";
-            card.Setup(member);
-            _cards.Add(card);
-        }
+        _cards.AddRange(AddPartyCards(warriorCardPrefab, cardsContainer));
         // The cards have written the battle's levels and experience into the party.
         GameModel.PartyModel.PersistPartyStatuses();
     }

@@ -14,13 +14,7 @@ public class PartyStatusWindow : UIWindow
     {
         base.Awake();
         WindowName = WindowType.PARTY_STATUS.ToString();
-        foreach (PartyMember member in GameModel.PartyModel.ActivePartyMembers)
-        {
-            WarriorCard card = Instantiate(warriorCardPrefab);
-            card.transform.SetParent(cardsContainer, false);
-            card.name = member.name + "Card";
-            card.Setup(member);
-        }
+        AddPartyCards(warriorCardPrefab, cardsContainer);
         closeButton.onClick.AddListener(delegate { WindowManager.CloseCurrentWindow(null); });
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// A window the WindowManager opens on the Canvas. It runs on unscaled time, so it animates while
@@ -19,6 +20,23 @@ public class UIWindow : TimeScaleIndependentUpdate
     {
         shouldPauseWithGame = false;
         base.Awake();
+    }
+
+    /// <summary>
+    /// A card for each active party member, made from the prefab in the container.
+    /// </summary>
+    protected List<WarriorCard> AddPartyCards(WarriorCard prefab, UnityEngine.Transform container)
+    {
+        List<WarriorCard> cards = new List<WarriorCard>();
+        foreach (PartyMember member in GameModel.PartyModel.ActivePartyMembers)
+        {
+            WarriorCard card = Instantiate(prefab);
+            card.transform.SetParent(container, false);
+            card.name = member.name + "Card";
+            card.Setup(member);
+            cards.Add(card);
+        }
+        return cards;
     }
 
     public virtual void Show()
