@@ -102,14 +102,9 @@ public class BattleEngine : MonoBehaviour, IEventListener
         LoadingScreen loadingScreen = SystemModel.LoadingScreen;
         Action loadWarriors = delegate
         {
-            List<string> warriors = new List<string>();
-            foreach (PartyMember member in GameModel.PartyModel.ActivePartyMembers)
-                warriors.Add(member.name);
-            foreach (EnemyBattleData enemy in BattleModel.EnemyTypes)
-                warriors.Add(enemy.enemyName);
             new DungeonResourceLoader(BattleModel.BattleEnvironment).LoadAsset(delegate
             {
-                new WarriorResourceLoader(warriors).LoadAsset(delegate
+                new WarriorResourceLoader(BattleLoadingProfile.RequiredWarriors()).LoadAsset(delegate
                 {
                     BattleModel.CreatePlayerStats();
                     SetupBattle();

@@ -93,18 +93,27 @@ public class BattleLoadingProfile : ILoadingProfile
 
     private void LoadWarriors()
     {
-        List<string> requiredWarriors = new List<string>();
-
-        foreach (PartyMember warrior in GameModel.PartyModel.ActivePartyMembers)
-            requiredWarriors.Add(warrior.name);
-        foreach (EnemyBattleData enemyWarrior in BattleModel.EnemyTypes)
-            requiredWarriors.Add(enemyWarrior.enemyName);
+        List<string> requiredWarriors = RequiredWarriors();
 
         // Frees cached warriors before loading new ones so unused bundles don't stay in memory
         // across battles.
         RemoveUnusedWarriorAssets(requiredWarriors);
 
         LoadNextResource(new WarriorResourceLoader(requiredWarriors), OnResourcesLoaded);
+    }
+
+    /// <summary>
+    /// The active party members and the battle's enemy types, by name.
+    /// </summary>
+    public static List<string> RequiredWarriors()
+    {
+        List<string> requiredWarriors = new List<string>();
+
+        foreach (PartyMember warrior in GameModel.PartyModel.ActivePartyMembers)
+            requiredWarriors.Add(warrior.name);
+        foreach (EnemyBattleData enemyWarrior in BattleModel.EnemyTypes)
+            requiredWarriors.Add(enemyWarrior.enemyName);
+        return requiredWarriors;
     }
 
     private void RemoveUnusedWarriorAssets(List<string> requiredWarriors)
