@@ -346,11 +346,12 @@ public class WarriorStats {
             return _warriorLevel;
         }
         set {
-            // Every level change, including a clamped one, rebuilds the base attributes. This
-            // wipes any attribute buffs applied so far, while the other buff values stay in
-            // _currentBuffs.
+            // Every level change, including a clamped one, rebuilds the base attributes, then puts
+            // back the attribute buffs still held in _currentBuffs, so a later Debuff takes off only
+            // what was added.
             _warriorLevel = Mathf.Clamp(value, 1, _warriorLevelCap);
             GenerateBaseAttributes();
+            _baseAttributes += _currentBuffs.attributes;
         }
     }
 
@@ -464,11 +465,10 @@ public class WarriorStats {
     /// Reset this instance.
     /// </summary>
     public void Reset() {
-        // Health is set before the buffs are reset, so MaxHealth here still includes any courage
-        // buff that is active.
+        // The buffs are reset first, so health is filled to the unbuffed MaxHealth.
+        ResetBuffs();
         Health = MaxHealth;
         HateLevels = new Dictionary<WarriorView, int>();
-        ResetBuffs();
     }
 
     /// <summary>

@@ -57,13 +57,17 @@ public static class BattleUtils
           targets.Add(pos);
         }
       }
+      else
+      {
+        emptyPositions.Add(pos);
+      }
     }
 
     // If we highlight targets and there are none, don't highlight
     if (highlightTargets && targets.Count == 0)
       return;
 
-    // Nothing adds to emptyPositions, so only target squares are passed here.
+    // Without targets, every square of the area on the board is passed as an AoE square.
     gridView.floorContainerView.HighlightAoeTiles(emptyPositions, targets, false);
   }
 
@@ -94,11 +98,11 @@ public static class BattleUtils
     else
     {
       // Level 10 gives a range of 2, so min 8 and max 12. The int overload of Random.Range
-      // excludes max, so gold is 8..11 times 3, which is 24..33.
+      // excludes max, hence the + 1: gold is 8..12 times 3, which is 24..36.
       var goldRangeValue = Mathf.RoundToInt(20 * enemyLevel / 100f);
       var goldMin = enemyLevel - goldRangeValue;
       var goldMax = enemyLevel + goldRangeValue;
-      return UnityEngine.Random.Range(goldMin, goldMax) * GOLD_MULTIPLIER;
+      return UnityEngine.Random.Range(goldMin, goldMax + 1) * GOLD_MULTIPLIER;
     }
   }
 
@@ -126,7 +130,7 @@ public static class BattleUtils
   {
     var coroutinesArr = new List<ICombatAnimationParams>();
 
-    // Damage is subtracted without clamping.
+    // The Health setter clamps at 0, so any killing blow leaves Health at exactly zero.
     warrior.Stats.Health -= damage;
 
     battleUIView.AnimateDamageText(
@@ -137,7 +141,6 @@ public static class BattleUtils
     {
       // Warrior death
       SystemModel.EventManager.TriggerEvent(new WarriorDefeatedEvent(null, warrior));
-      // Death handling runs only when Health is exactly zero.
       coroutinesArr.Add(new DeathAnimationParams(warrior, "ko"));
       SystemModel.EventManager.TriggerEvent(new BattleLoggerEvent($"--{warrior.gameObject.name} is defeated!"));
     }

@@ -156,6 +156,7 @@ public static class BuffDragHandler {
 
 			_selectedBuff = null;
 			IsDragging = false;
+			DisableEnemyColliders ();
 		}
 	}
 
@@ -237,7 +238,7 @@ public static class BuffDragHandler {
 			foreach (WarriorView warrior in warriors)
 			{
 				// Enemy colliders are switched on only for offensive drags; DisableEnemyColliders
-				// turns them off on reset.
+				// turns them off when the buff is reset or used.
 				warrior.GetComponent<BoxCollider2D> ().enabled = true;
 			}
 		}

@@ -61,11 +61,11 @@ public class EnemyController {
     private List<WarriorView> RandomlySortEnemies(List<WarriorView> activeEnemies) {
         CustomLog.Log(CustomLogType.BATTLE, "RandomlySortEnemies");
 
-        for (int i = 0; i < activeEnemies.Count; i++) {
-            // The index spans 0..Count-1 with rounding, so the two end indices are half as likely
-            // as the others; each position swaps with any index, not only later ones. The list
-            // passed in is reordered in place and returned as is.
-            int randomIndex = Mathf.RoundToInt(Random.value * (activeEnemies.Count - 1));
+        // A Fisher-Yates shuffle of a copy: each position swaps with itself or an earlier one, so
+        // every order is equally likely, and the caller's list keeps its order.
+        activeEnemies = new List<WarriorView>(activeEnemies);
+        for (int i = activeEnemies.Count - 1; i > 0; i--) {
+            int randomIndex = Random.Range(0, i + 1);
             WarriorView temp = activeEnemies[i];
             activeEnemies[i] = activeEnemies[randomIndex];
             activeEnemies[randomIndex] = temp;

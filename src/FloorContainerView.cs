@@ -164,8 +164,7 @@ public class FloorContainerView : MonoBehaviour, IGridContainerView
     }
 
     /// <summary>
-    /// Destroys the GameObjects but leaves the lists filled. A later reset calls Destroy again on
-    /// objects that are already destroyed.
+    /// Destroys the GameObjects and empties their lists.
     /// </summary>
     public void ResetHighlights()
     {
@@ -184,6 +183,7 @@ public class FloorContainerView : MonoBehaviour, IGridContainerView
         {
             Destroy(highlight);
         }
+        _bossHighlights.Clear();
     }
 
     private void ResetWalkableHighlights()
@@ -192,6 +192,7 @@ public class FloorContainerView : MonoBehaviour, IGridContainerView
         {
             Destroy(highlight);
         }
+        _walkableHighlights.Clear();
     }
 
     private void ResetAttackableEnemyHighlights()
@@ -200,6 +201,7 @@ public class FloorContainerView : MonoBehaviour, IGridContainerView
         {
             Destroy(highlight);
         }
+        _attackableHighlights.Clear();
     }
 
     /// <summary>

@@ -65,6 +65,8 @@ public class HighlightTileView : MonoBehaviour, ITileView
     {
         TileType = tileTypeEnum;
         CurrentGridPos = gridPos;
+        // AOE tiles set a slower pulse below.
+        _animationValue = -0.02f;
 
         // for aoe attacks
         if (TileType == TileTypeEnum.AOEHighlight)
@@ -93,7 +95,6 @@ public class HighlightTileView : MonoBehaviour, ITileView
             _spriteRenderer.color = _matrix[gridPos.y][gridPos.x] != null ? breakableTargetHighlightColor : enemyTargetHighlightColor;
         }
 
-        _animationValue = -0.02f;
         _animatingColor = _spriteRenderer.color;
         _collider = gameObject.GetComponent<BoxCollider2D>();
         // The collider covers one tile, raised by half a tile. For example, 188 gives a 188x188

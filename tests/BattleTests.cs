@@ -136,7 +136,11 @@ public class BattleTests
     public void AManaAttackOnATargetOutsideItsPatternIsAPlainAttack()
     {
         TestEnv.StartBattle("0Tutorial", "node1");
-        TestEnv.Do("SkipConversation", "drag ManaBuff Archer", "tap Archer", "tap 3x2");
+        TestEnv.Do("SkipConversation", "drag ManaBuff Archer");
+        // Without targets, the whole area of the next mana level is highlighted.
+        BattleUtils.HighlightAoeTiles(Warrior("Archer"), Object.FindObjectOfType<GridView>(), false);
+        Assert.Contains("2x2", Highlights(TileTypeEnum.AOEHighlight));
+        TestEnv.Do("tap Archer", "tap 3x2");
         var goblin = Warrior("Goblin-3x2");
         Assert.True(goblin.Stats.Health < goblin.Stats.MaxHealth);
         Assert.Equal(1, Warrior("Archer").Stats.Mana);

@@ -9,12 +9,9 @@ public class BattleUtilsTests
     {
         Assert.Equal(15, BattleUtils.CalculateGoldForKill(5));
         UnityEngine.Random.InitState(1);
-        for (int i = 0; i < 50; i++)
-        {
-            int gold = BattleUtils.CalculateGoldForKill(10);
-            Assert.InRange(gold, 24, 33);
-            Assert.Equal(0, gold % 3);
-        }
+        var seen = new System.Collections.Generic.SortedSet<int>();
+        for (int i = 0; i < 50; i++) seen.Add(BattleUtils.CalculateGoldForKill(10));
+        Assert.Equal(new[] { 24, 27, 30, 33, 36 }, seen);
     }
 
     [Fact]

@@ -30,6 +30,13 @@ public class WarriorStatsTests
         stats.Debuff(buff);
 
         Assert.Equal(before, (stats.MovementRange, stats.CriticalChance, stats.Defense, stats.MaxHealth));
+
+        // A level gained while buffed keeps the buff, so the debuff lands on the new level's stats.
+        var levelSix = new WarriorStats("Knight", Knight(), 6);
+        stats.ApplyBuff(buff);
+        stats.IncrementExperience(1000, "test");
+        stats.Debuff(buff);
+        Assert.Equal((6, levelSix.CriticalChance, levelSix.MaxHealth), (stats.Level, stats.CriticalChance, stats.MaxHealth));
     }
 
     [Fact]
