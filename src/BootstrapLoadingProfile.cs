@@ -67,6 +67,8 @@ public class BootstrapLoadingProfile : ILoadingProfile
     private void ProcessNextItemInSequence()
     {
         _itemsLoaded++;
+        // A finished step's loader is counted in _itemsLoaded from here on.
+        _resourceLoader = null;
         _bootstrapSequence.RemoveAt(0);
 
         if (_bootstrapSequence.Count > 0)
@@ -163,6 +165,10 @@ public class BootstrapLoadingProfile : ILoadingProfile
         case "battle":
             LoadIntoScene("Battle");
             break;
+        default:
+            // Any other mode starts the game as usual.
+            LoadIntoScene("MetaMap");
+            break;
         }
 
         // Removes the test file by project-relative path so the next run starts normally.
@@ -174,6 +180,7 @@ public class BootstrapLoadingProfile : ILoadingProfile
         _resourceLoader = new SceneResourceLoader(sceneName);
         _resourceLoader.LoadAsset(delegate()
         {
+            _resourceLoader = null;
             _itemsLoaded++;
             _onLoadComplete();
         }, _loadingScreen);

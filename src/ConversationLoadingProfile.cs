@@ -78,6 +78,8 @@ public class ConversationLoadingProfile : ILoadingProfile
                 // Add throws on duplicate keys; this is safe only because the cache was checked
                 // just before loading.
                 ConversationResources.BackgroundSprites.Add(_sceneToLoad, (_itemLoading as SpriteResourceLoader).GetLoadedSprite());
+                // The finished loader is counted in _itemsLoaded from here on.
+                _itemLoading = null;
                 OnSceneLoaded();
             }, _loadingScreen);
         }

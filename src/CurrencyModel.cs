@@ -20,14 +20,15 @@ public class CurrencyModel
 
 	public void DecrementGold(int value, string reason)
 	{
-		// Balance is clamped at zero, yet the event still reports the full amount removed;
-		// removing 50 from 30 leaves 0 while reporting -50.
+		// Balance is clamped at zero, and the event reports what was really removed; removing 50
+		// from 30 leaves 0 and reports -30.
+		int before = Gold;
 		Gold -= value;
 		if (Gold < 0)
 		{
 			Gold = 0;
 		}
-		AppEvents.FireCurrencyEvent("gold", -value, Gold, reason);
+		AppEvents.FireCurrencyEvent("gold", Gold - before, Gold, reason);
 		PersistanceSystem.PersistData("Player_Gold", Gold.ToString());
 	}
 }

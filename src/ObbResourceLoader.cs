@@ -62,6 +62,7 @@ public class ObbResourceLoader : IResourceLoader
 
     private void HandleLoadComplete()
     {
+        _loadingObb = false;
         _loadProgress = 1;
         _onLoadComplete();
     }

@@ -15,9 +15,9 @@ public class PartyModel
     {
         UnlockedPartyMembers = new List<PartyMember>();
         ActivePartyMembers = new List<PartyMember>();
-        // Names are stored comma-separated; an empty stored string splits into one empty name.
-        string[] unlockedParty = PersistanceSystem.GetValueFor("Unlocked_Party_Members").Split(',');
-        string[] activeParty = PersistanceSystem.GetValueFor("Active_Party_Members").Split(',');
+        // Names are stored comma-separated; an empty stored string gives no names.
+        string[] unlockedParty = PersistanceSystem.GetValueFor("Unlocked_Party_Members").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] activeParty = PersistanceSystem.GetValueFor("Active_Party_Members").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         var warriorLevels = JSON.Parse(PersistanceSystem.GetValueFor("Warrior_Levels"));
         foreach(var name in unlockedParty)
         {
@@ -106,9 +106,9 @@ public class PartyModel
         {
             AddPartyMember(warrior3, false);
         }
-        // Names are saved here but levels are not, so warriors newly unlocked through this call
-        // keep no saved level.
+        // Levels are saved too, so warriors newly unlocked through this call keep theirs.
         PersistPartyMembers();
+        PersistPartyStatuses();
     }
 
     //warrior->level mapping

@@ -18,6 +18,8 @@ public class TutorialController : MonoBehaviour {
 		}
 		// Unknown ids and already completed tutorials are ignored.
 		if (GameModel.Tutorials.ContainsKey(tutorialId) && !_completedTutorials.Contains(tutorialId)) {
+			// A step still shown from an earlier trigger takes its pointer and tween with it.
+			ClearTutorial();
 			_currentTutorial = GameModel.Tutorials[tutorialId];
 			// Steps are copied because RemoveAt consumes them, which keeps the shared model's list
 			// intact.

@@ -17,9 +17,9 @@ public class UserInterfaceSFX : MonoBehaviour
 
         foreach (UserInterfaceSoundEffect sfx in uiSfxList)
         {
-            // Add throws on a repeated enum value, including when another instance's Awake refills
+            // A later instance's Awake, as when the scene loads again, replaces the entries of
             // this shared static map.
-            _userIntefaceSfxDictionary.Add(sfx.SoundEffectEnum.ToString(), sfx);
+            _userIntefaceSfxDictionary[sfx.SoundEffectEnum.ToString()] = sfx;
         }
     }
 

@@ -49,6 +49,9 @@ public class WarriorCard : MonoBehaviour
             {
                 // Get how much experience a character earned if he kills the last enemy in a wave
                 _experienceGained = stats.Experience + Mathf.RoundToInt(BattleUtils.CalculateLevelExperienceThreshold(_partyMember.currentLevel) - _partyMember.experience);
+                // Each level passed on the way adds its whole threshold.
+                for (var level = _partyMember.currentLevel + 1; level < stats.Level; level++)
+                    _experienceGained += Mathf.RoundToInt(BattleUtils.CalculateLevelExperienceThreshold(level));
             }
             else
             {
@@ -98,8 +101,9 @@ public class WarriorCard : MonoBehaviour
             if(stats.WarriorName != _partyMember.name)
                 continue;
 
-            // No experience earned means no animation, so the callback fires straight away.
-            if (stats.Experience == 0)
+            // No experience to show and no level left to count up means no animation, so the
+            // callback fires straight away; at the cap the experience is 0 and the bar stays full.
+            if (stats.Experience == 0 && stats.Level == int.Parse(currentLevelText.text))
             {
                 _onAnimationCompleteCallback();
                 continue;
@@ -144,12 +148,12 @@ public class WarriorCard : MonoBehaviour
     /// </summary>
     public void AnimatorIncrementLevel()
     {
-        if (_partyMember.currentLevel == 10)
+        int level = int.Parse(currentLevelText.text);
+        if (level == 10)
         {
             return;
         }
 
-        int level = int.Parse(currentLevelText.text);
         level += 1;
         currentLevelText.text = level.ToString();
     }

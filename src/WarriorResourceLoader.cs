@@ -106,6 +106,8 @@ public class WarriorResourceLoader : IResourceLoader
     {
         // Captured here because OnWarriorLoaded removes the name from the list.
         string characterName = _characterNames[0];
+        // The finished download is counted in _itemsLoaded from here on.
+        _www = null;
         
         // Store the asset bundle for future use
         BattleResources resources = BattleModel.BattleResources;

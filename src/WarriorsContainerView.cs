@@ -46,9 +46,8 @@ public class WarriorsContainerView : MonoBehaviour, IGridContainerView
 
                 if (partyCount >= stats.Count)
                 {
-                    // The first index past the party size ends placement of every remaining
-                    // player, not just this cell.
-                    return;
+                    // A slot past the party size stays empty; later cells are still placed.
+                    continue;
                 }
 
                 // Fallen party members (health 0) are not placed.

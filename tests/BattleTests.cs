@@ -34,6 +34,12 @@ public class BattleTests
         Assert.IsType<WallTileView>(Cell(MatrixType.WALL_MATRIX, 3, 1));
         Assert.True(engine.IsPlayerTurn);
         Assert.Empty(Engine.Exceptions);
+
+        // A slot past the party's size leaves the party's later slots placed.
+        BattleModel.GetCurrentWaveData().playerWarriorsMatrix[1][1] = 4;
+        BattleModel.ClearCurrentWarriors();
+        Object.FindObjectOfType<WarriorsContainerView>().Initialise();
+        Assert.Equal(new[] { "Archer", "Mage" }, BattleModel.Players.Select(p => p.name).ToArray());
     }
 
     [Fact]

@@ -28,6 +28,25 @@ public class BootTests
     }
 
     [Fact]
+    public void AnExpansionDownloadCompletesOnce()
+    {
+        TestEnv.Reset();
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            int completed = 0;
+            var loader = new ObbResourceLoader();
+            loader.LoadAsset(() => completed++, null);
+            Assert.Equal((0, 1f, 1f), (completed, loader.GetLoadProgress(), loader.GetLoadProgress()));
+            Assert.Equal(1, completed);
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.WindowsEditor;
+        }
+    }
+
+    [Fact]
     public void ANodeOpensOnceTheOneBeforeItIsCompleted()
     {
         TestEnv.Boot();

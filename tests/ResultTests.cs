@@ -41,6 +41,23 @@ public class ResultTests
     }
 
     [Fact]
+    public void AWarriorReachingTheLevelCapCountsUpToIt()
+    {
+        TestEnv.Boot();
+        TestEnv.Do("LoadSaveFromJSON {\"Warrior_Levels\":\"{\\\"warriors\\\":[{\\\"name\\\":\\\"Knight\\\",\\\"level\\\":\\\"9\\\",\\\"experience\\\":\\\"1550\\\"}]}\"}");
+        TestEnv.EnterBattle("0Tutorial", "node1");
+        TestEnv.Do("SkipConversation");
+        Warrior("Knight").Stats.IncrementKills();
+        Warrior("Goblin-3x2").Stats.Health = 1;
+        TestEnv.Do("drag Knight 2x2", "tap Knight", "tap 3x2");
+
+        // Two kills add 2 * 1550 / 100 = 31 experience: past level 9's 1559, to the cap, which keeps none.
+        Assert.Equal(("10", "+9"), (Label("Level"), Label("ExperienceGained")));
+        TestEnv.Do("tap Continue");
+        Assert.Equal("MetaMap", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void AClearedWaveLoadsTheNextWithThePartyAsItWas()
     {
         TestEnv.StartBattle("1Forest");

@@ -30,6 +30,11 @@ public class SaveTests
         Assert.Equal((1, 80), (rogue.currentLevel, rogue.experience));
         Assert.Equal(new[] { "Knight", "Mage", "Rogue" }, reloaded.ActivePartyMembers.ConvertAll(m => m.name).ToArray());
         Assert.Equal(40, reloaded.ActivePartyMembers[0].experience);
+
+        // A warrior first unlocked by SetParty keeps its starting level and experience too.
+        party.SetParty("Knight", "Archer", "Bard");
+        var bard = new PartyModel().UnlockedPartyMembers.Find(m => m.name == "Bard");
+        Assert.Equal((1, 80), (bard.currentLevel, bard.experience));
     }
 
     [Fact]
@@ -55,5 +60,9 @@ public class SaveTests
         PersistanceSystem.DeserializeAndLoadData("{\"Player_Gold\":\"7\",\"Completed_Nodes\":\"a,b\"}");
         Assert.Equal(7, GameModel.CurrencyModel.Gold);
         Assert.Equal(new[] { "a", "b" }, GameModel.CompletedMapNodes.ToArray());
+
+        PersistanceSystem.DeserializeAndLoadData("{\"Unlocked_Party_Members\":\"\",\"Active_Party_Members\":\"\"}");
+        Assert.Empty(GameModel.PartyModel.UnlockedPartyMembers);
+        Assert.Empty(GameModel.PartyModel.ActivePartyMembers);
     }
 }

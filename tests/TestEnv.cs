@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -32,9 +30,6 @@ public static class TestEnv
         BattleModel.BattleResources = new BattleResources();
         GameModel.Tutorials.Clear();
         GameModel.UnlockedBuffs = new System.Collections.Generic.List<string> { "manabuff" };
-        // The UI sounds are kept in a static map that a second boot scene would fill again.
-        var uiSounds = typeof(UserInterfaceSFX).GetField("_userIntefaceSfxDictionary", BindingFlags.NonPublic | BindingFlags.Static);
-        ((IDictionary)uiSounds.GetValue(null)).Clear();
     }
 
     /// <summary>Starts the game through the host, which runs it until it settles.</summary>

@@ -28,7 +28,12 @@ public class TutorialTests
         TestEnv.Do("tap Knight");
         Assert.Equal("Drag him to the highlighted tile.", Label("TutorialMessage"));
         Assert.NotNull(GameObject.Find("Hand(Clone)"));
-        TestEnv.Do("drag Knight 2x2", "tap Knight", "tap 3x2");
+        // Triggered again mid-step, the tutorial starts over and the step's hand goes.
+        SystemModel.EventManager.TriggerEvent(new ShowTutorialEvent("FirstBattle"));
+        TestEnv.Do("wait 2");
+        Assert.Null(GameObject.Find("Hand(Clone)"));
+        Assert.Equal("Tap the Knight to select him.", Label("TutorialMessage"));
+        TestEnv.Do("tap Knight", "drag Knight 2x2", "tap Knight", "tap 3x2");
         Assert.Empty(Label("TutorialMessage"));
         Assert.False(SystemModel.TutorialController.IsTutorialActive());
         Assert.Equal("FirstBattle", PersistanceSystem.GetValueFor("Tutorials_Completed").Split(',').Last());
