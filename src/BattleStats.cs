@@ -589,15 +589,15 @@ public class WarriorStats {
     }
 
     private void GenerateLevelFromExperience() {
-        var thresholdExceeded = BattleUtils.CalculateLevelExperienceThreshold(Level);
+        var threshold = BattleUtils.CalculateLevelExperienceThreshold(Level);
 
         // Example: with a threshold of 100 and 130 experience, the warrior goes up one level and
         // keeps 30.
-        if (Experience < thresholdExceeded || Level == _warriorLevelCap) {
+        if (Experience < threshold || Level == _warriorLevelCap) {
             return;
         }
 
-        var overflow = Experience - thresholdExceeded;
+        var overflow = Experience - threshold;
         Level += 1;
         // Reaching the cap sets experience to 0 instead of keeping the overflow.
         Experience = Level < _warriorLevelCap ? (int)overflow : 0;

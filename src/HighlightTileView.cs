@@ -86,13 +86,13 @@ public class HighlightTileView : MonoBehaviour, ITileView
         }
         else
         {
-            var _matrix = BattleModel.GridController.GetMatrixByType(MatrixType.BREAKABLE_MATRIX);
+            var breakableMatrix = BattleModel.GridController.GetMatrixByType(MatrixType.BREAKABLE_MATRIX);
 
             // is it a target
             _spriteRenderer.sprite = targetHighlight;
             // The breakable matrix is indexed [y][x]. A non-null entry means a breakable object
             // occupies this tile, not an enemy.
-            _spriteRenderer.color = _matrix[gridPos.y][gridPos.x] != null ? breakableTargetHighlightColor : enemyTargetHighlightColor;
+            _spriteRenderer.color = breakableMatrix[gridPos.y][gridPos.x] != null ? breakableTargetHighlightColor : enemyTargetHighlightColor;
         }
 
         _animatingColor = _spriteRenderer.color;
@@ -135,10 +135,10 @@ public class HighlightTileView : MonoBehaviour, ITileView
         }
         else
         {
-            var _matrix = BattleModel.GridController.GetMatrixByType(MatrixType.BREAKABLE_MATRIX);
+            var breakableMatrix = BattleModel.GridController.GetMatrixByType(MatrixType.BREAKABLE_MATRIX);
 
             // A breakable object on the tile takes priority over a warrior attack.
-            if (_matrix[CurrentGridPos.y][CurrentGridPos.x] != null)
+            if (breakableMatrix[CurrentGridPos.y][CurrentGridPos.x] != null)
             {
                 SystemModel.EventManager.TriggerEvent(new AttackBreakableEvent(BattleModel.CurrentSelectedWarrior, CurrentGridPos));
             }
@@ -152,9 +152,9 @@ public class HighlightTileView : MonoBehaviour, ITileView
         // Animations are requested only after the move or attack event has been raised.
         SystemModel.EventManager.TriggerEvent(new CombatEvent(CombatEventEnum.PLAY_ANIMS, null));
 
-        var _gridView = GameObject.Find("GridView").GetComponent<GridView>();
+        var gridView = GameObject.Find("GridView").GetComponent<GridView>();
         // Clears every highlight, this tile included, once an action has been chosen.
-        _gridView.floorContainerView.ResetHighlights();
+        gridView.floorContainerView.ResetHighlights();
     }
 
     void TriggerWaveMusic()
@@ -164,10 +164,10 @@ public class HighlightTileView : MonoBehaviour, ITileView
         {
             // The wave is one-based and capped at 7. For example, CurrentWave 0 gives LEVEL_WAVE1,
             // and CurrentWave 9 gives LEVEL_WAVE7.
-            var _wave = Mathf.Min(BattleModel.CurrentWave + 1, 7);
+            var wave = Mathf.Min(BattleModel.CurrentWave + 1, 7);
             // Enum.Parse throws if MusicPreset has no member with this name.
-            var _musicPreset = (MusicPreset)System.Enum.Parse(typeof(MusicPreset), "LEVEL_WAVE" + _wave);
-            SystemModel.AudioManager.TransitionSnapshot(_musicPreset);
+            var musicPreset = (MusicPreset)System.Enum.Parse(typeof(MusicPreset), "LEVEL_WAVE" + wave);
+            SystemModel.AudioManager.TransitionSnapshot(musicPreset);
         }
     }
 }

@@ -66,10 +66,10 @@ public class WarriorStatusBar : MonoBehaviour
     {
         // The offset is added in world space before projecting. The two anchors are both set to
         // the same viewport point, so the bar sits there at any screen resolution.
-        Vector2 screenPosition = _target.transform.position;
-        screenPosition += followOffset;
+        Vector2 worldPosition = _target.transform.position;
+        worldPosition += followOffset;
 
-        Vector2 viewport = Camera.main.WorldToViewportPoint(screenPosition);
+        Vector2 viewport = Camera.main.WorldToViewportPoint(worldPosition);
         _rectTransform.anchorMin = viewport;
         _rectTransform.anchorMax = viewport;
     }

@@ -25,7 +25,7 @@ public class WarriorsContainerView : MonoBehaviour, IGridContainerView
         var playerWarriorMap = _waveData.playerWarriorsMatrix;       
         var stats = BattleModel.PartyStatsList;
 
-        var partyCount = 0;
+        var partyIndex = 0;
 
         for (var y = 0; y < BattleModel.Rows; y++)
         {
@@ -42,21 +42,21 @@ public class WarriorsContainerView : MonoBehaviour, IGridContainerView
 
                 // The absolute cell value minus one indexes the party stats. The sign gives the
                 // facing: negative faces west.
-                partyCount = Mathf.Abs(warriorValue) - 1;
+                partyIndex = Mathf.Abs(warriorValue) - 1;
 
-                if (partyCount >= stats.Count)
+                if (partyIndex >= stats.Count)
                 {
                     // A slot past the party size stays empty; later cells are still placed.
                     continue;
                 }
 
                 // Fallen party members (health 0) are not placed.
-                if (stats[partyCount].Health == 0)
+                if (stats[partyIndex].Health == 0)
                 {
                     continue;
                 }
 
-                var warriorName = stats[partyCount].WarriorName;
+                var warriorName = stats[partyIndex].WarriorName;
 
                 var clone = Instantiate(
                     BattleModel.BattleResources.warriorPrefabs[warriorName], 
@@ -71,7 +71,7 @@ public class WarriorsContainerView : MonoBehaviour, IGridContainerView
                 clone.name = warriorName;
 
                 var warriorView = clone.GetComponent<WarriorView>();
-                warriorView.Setup(pos, stats[partyCount], TileTypeEnum.Player, direction);
+                warriorView.Setup(pos, stats[partyIndex], TileTypeEnum.Player, direction);
 
                 BattleModel.Players.Add(warriorView);
 
@@ -137,21 +137,21 @@ public class WarriorsContainerView : MonoBehaviour, IGridContainerView
 
         BattleModel.Enemies.Add(warriorView);
 
-        // This is a footprint in tiles (width, height), counted right and down from pos. Wolves
-        // take 2x1 and the wolf boss takes 3x2.
-        var startPosition = new Vector2(1, 1);
+        // The footprint in tiles (width, height), counted right and down from pos. Wolves take 2x1
+        // and the wolf boss takes 3x2.
+        var footprint = new Vector2(1, 1);
 
         switch (classAttributes.enemyHandler)
         {
             case EnemyHandler.Wolf:
-                startPosition = new Vector2(2, 1);
+                footprint = new Vector2(2, 1);
                 break;
             case EnemyHandler.WolfBoss:
-                startPosition = new Vector2(3, 2);
+                footprint = new Vector2(3, 2);
                 break;
         }
 
-        OccupyGridWithWarrior(pos, startPosition, warriorView);
+        OccupyGridWithWarrior(pos, footprint, warriorView);
     }
 
     /// <summary>
