@@ -24,11 +24,10 @@ public class WarriorCard : MonoBehaviour
         _partyMember = partyMember;
         warriorNameText.text = _partyMember.name;
         currentLevelText.text = _partyMember.currentLevel.ToString();
-        // Level 10 is the cap; several checks below compare against the same number.
-        maxLevelText.text = 10.ToString();
+        maxLevelText.text = WarriorStats.LEVEL_CAP.ToString();
 
         // Calculate experience fill amount in the frst render
-        experienceFill.fillAmount = (_partyMember.currentLevel == 10) ? 1 : CalculateFillAmount(_partyMember.experience, _partyMember.currentLevel);
+        experienceFill.fillAmount = (_partyMember.currentLevel == WarriorStats.LEVEL_CAP) ? 1 : CalculateFillAmount(_partyMember.experience, _partyMember.currentLevel);
         if (BattleModel.PartyStatsList != null)
         {
             UpdateWarriorStats();
@@ -136,7 +135,7 @@ public class WarriorCard : MonoBehaviour
     public void AnimatorLevelUpComplete()
     {
         levelUpAnimator.SetBool("isAnimatingLevelUp", false);
-        if (_partyMember.currentLevel < 10) // Prevent reseting the fill amount to 0
+        if (_partyMember.currentLevel < WarriorStats.LEVEL_CAP) // Prevent reseting the fill amount to 0
         {
             experienceFill.fillAmount = 0;
         }
@@ -149,7 +148,7 @@ public class WarriorCard : MonoBehaviour
     public void AnimatorIncrementLevel()
     {
         int level = int.Parse(currentLevelText.text);
-        if (level == 10)
+        if (level == WarriorStats.LEVEL_CAP)
         {
             return;
         }
