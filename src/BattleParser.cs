@@ -25,7 +25,7 @@ public class BattleParser {
         var hasRewards = config["hasRewards"] == null ? true : config["hasRewards"].AsBool;
         // Initialise must run before the grid is parsed, and the grid size must be parsed before
         // the waves, because ParseGridMatrix reads Columns and Rows from BattleModel.
-        BattleModel.Initialise((string)config["id"], mapNodeId, hasRewards);
+        BattleModel.Initialise(config["id"], mapNodeId, hasRewards);
         ParseGridSize();
         ParseEnvironment();
         ParseEnemies();
@@ -50,7 +50,7 @@ public class BattleParser {
     /// Parses the environment.
     /// </summary>
     private void ParseEnvironment() {
-        BattleModel.BattleEnvironment = (string)config["environment"];
+        BattleModel.BattleEnvironment = config["environment"];
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class BattleParser {
             JSONClass enemy = enemyData[i].AsObject;
             // An enemy with no items array gets an empty drop list, because it is read with
             // AsArray.
-            enemies.Add(new EnemyBattleData((string)enemy["name"], enemy["level"].AsInt, ParseEnemyItemDrops(enemy["items"].AsArray))); 
+            enemies.Add(new EnemyBattleData(enemy["name"], enemy["level"].AsInt, ParseEnemyItemDrops(enemy["items"].AsArray))); 
         }
         BattleModel.EnemyTypes = enemies;
     }
@@ -77,7 +77,7 @@ public class BattleParser {
         var drops = new List<BattleItemDropData>();
         for (int i = 0; i < itemDrops.Count; i++) {
             JSONClass drop = itemDrops[i].AsObject;
-            drops.Add(new BattleItemDropData((string)drop["name"], drop["dropChance"].AsFloat)); 
+            drops.Add(new BattleItemDropData(drop["name"], drop["dropChance"].AsFloat)); 
         }
         return drops;
     }

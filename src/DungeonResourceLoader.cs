@@ -61,18 +61,17 @@ public class DungeonResourceLoader : IResourceLoader
     private void OnDungeonBundleLoaded(AssetBundle assetBundle)
     {
         // All dungeons share one key, so loading a new dungeon bundle unloads the previous one.
-        string path = DUNGEON_BUNDLE_KEY;
         BattleResources battleResources = BattleModel.BattleResources;
         if (battleResources.assetBundles == null)
         {
             battleResources.assetBundles = new Dictionary<string, AssetBundle>();
         }
-        if (battleResources.assetBundles.ContainsKey(path))
+        if (battleResources.assetBundles.ContainsKey(DUNGEON_BUNDLE_KEY))
         {
-            battleResources.assetBundles[path].Unload(true);
-            battleResources.assetBundles.Remove(path);
+            battleResources.assetBundles[DUNGEON_BUNDLE_KEY].Unload(true);
+            battleResources.assetBundles.Remove(DUNGEON_BUNDLE_KEY);
         }
-        battleResources.assetBundles[path] = assetBundle;
+        battleResources.assetBundles[DUNGEON_BUNDLE_KEY] = assetBundle;
 
         // The asset path inside the bundle is lower-case and repeats the dungeon name as folder
         // and file.

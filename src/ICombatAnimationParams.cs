@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -63,7 +64,7 @@ public class DeathAnimationParams : ICombatAnimationParams
 /// </summary>
 public class MoveAnimationParams : ICombatAnimationParams
 {
-    public MoveAnimationParams(WarriorView warrior, System.Collections.Generic.List<UnityEngine.Vector3> positions, float stepTime, TrapTileView trap)
+    public MoveAnimationParams(WarriorView warrior, List<Vector3> positions, float stepTime, TrapTileView trap)
     {
         Warrior = warrior;
         Positions = positions;
@@ -72,7 +73,7 @@ public class MoveAnimationParams : ICombatAnimationParams
     }
 
     public WarriorView Warrior { get; private set; }
-    public System.Collections.Generic.List<UnityEngine.Vector3> Positions { get; private set; }
+    public List<Vector3> Positions { get; private set; }
     public float StepTime { get; private set; }
     public TrapTileView Trap { get; private set; }
 }

@@ -25,8 +25,6 @@ public class PartyStatusButton : BaseButton
     private void Update()
     {
         // Show the button only in the meta map state
-        bool enabled = GameModel.CurrenGameState == GameState.META_MAP;
-        // Shown only while the game is in the meta map state.
-        _buttonComponent.image.enabled = enabled;
+        _buttonComponent.image.enabled = GameModel.CurrenGameState == GameState.META_MAP;
     }
 }

@@ -33,8 +33,7 @@ public class SpriteResourceLoader : IResourceLoader
         }
         else
         {
-            string assetBundlePath = string.Format("{0}/{1}", _path, _spriteName);
-            _www = loadingScreen.LoadAssetBundle(assetBundlePath, OnAssetBundleLoaded);
+            _www = loadingScreen.LoadAssetBundle(spritePath, OnAssetBundleLoaded);
         }
     }
 

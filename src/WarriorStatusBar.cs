@@ -52,7 +52,7 @@ public class WarriorStatusBar : MonoBehaviour
         
         // Health is kept as a 0 to 1 fraction and used directly as the bar's X scale. For example,
         // 30 of 120 health gives 0.25.
-        _currentHealth = (float)_warriorView.Stats.Health / (float)_warriorView.Stats.MaxHealth;
+        _currentHealth = (float)_warriorView.Stats.Health / _warriorView.Stats.MaxHealth;
         SetHealthBarPositions(_currentHealth, _currentHealth);
 
         SetManaPoints(_currentMana);
@@ -80,7 +80,7 @@ public class WarriorStatusBar : MonoBehaviour
         
         // A positive healthChange lowers health. For example, 30 on a max of 120 removes 0.25, and
         // the result is clamped to 0 to 1.
-        float change = (float)healthChange / (float)_warriorView.Stats.MaxHealth;
+        float change = (float)healthChange / _warriorView.Stats.MaxHealth;
         _currentHealth = Mathf.Clamp(_currentHealth - change, 0f, 1f);
 
         // The solid bar jumps straight to the new value. The transition bar starts from the old
