@@ -125,10 +125,10 @@ public static class BattleUtils
   /// <summary>
   /// Handle damage text number for warriors, play hit animation, and kill the warrior if health is 0 or less.
   /// </summary>
-  /// <returns>The array of coroutines</returns>
+  /// <returns>The animations to queue</returns>
   public static List<ICombatAnimationParams> DamageWarrior(WarriorView warrior, int damage, TextAnimType textType, BattleUIView battleUIView, string animationToPlay = "")
   {
-    var coroutinesArr = new List<ICombatAnimationParams>();
+    var animations = new List<ICombatAnimationParams>();
 
     // The Health setter clamps at 0, so any killing blow leaves Health at exactly zero.
     warrior.Stats.Health -= damage;
@@ -141,17 +141,17 @@ public static class BattleUtils
     {
       // Warrior death
       SystemModel.EventManager.TriggerEvent(new WarriorDefeatedEvent(null, warrior));
-      coroutinesArr.Add(new DeathAnimationParams(warrior, "ko"));
+      animations.Add(new DeathAnimationParams(warrior, "ko"));
       SystemModel.EventManager.TriggerEvent(new BattleLoggerEvent($"--{warrior.gameObject.name} is defeated!"));
     }
     else
     {
       // Play whatever animation as long as no death
       if (animationToPlay != string.Empty)
-        coroutinesArr.Add(new SpineAnimationParams(warrior, animationToPlay, false));
+        animations.Add(new SpineAnimationParams(warrior, animationToPlay, false));
     }
 
-    return coroutinesArr;
+    return animations;
   }
 
   /// <summary>
